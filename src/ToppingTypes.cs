@@ -1,0 +1,18 @@
+public enum ToppingTypes{
+		decorating_posypka_01,
+		decorating_posypka_02,
+		decorating_posypka_03,
+		decorating_posypka_04,
+		decorating_posypka_05,
+		decorating_posypka_06,
+		decorating_posypka_07,
+		decorating_posypka_08,
+		decorating_posypka_09,
+		decorating_posypka_10,
+		decorating_posypka_11,
+		decorating_posypka_12,
+		decorating_posypka_13,
+		decorating_posypka_14,
+		decorating_posypka_15,
+		decorating_posypka_16,
+	}

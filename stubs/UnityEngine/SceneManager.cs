@@ -1,0 +1,52 @@
+// Stand-in for UnityEngine.SceneManagement: loading a scene by name or build index makes it the
+// active scene, destroys the root objects that DontDestroyOnLoad did not keep and raises
+// sceneLoaded, where the host builds what the scene holds.
+using System;
+using System.Linq;
+
+namespace UnityEngine.SceneManagement
+{
+	public enum LoadSceneMode { Single, Additive }
+
+	public struct Scene
+	{
+		public string name { get; internal set; }
+		public int buildIndex { get; internal set; }
+		public bool IsValid () { return name != null; }
+		public bool isLoaded { get { return name != null; } }
+	}
+
+	public static class SceneManager
+	{
+		static Scene active;
+
+		public static event Action<Scene, LoadSceneMode> sceneLoaded;
+
+		internal static void Reset ()
+		{
+			active = new Scene { name = "", buildIndex = -1 };
+			sceneLoaded = null;
+		}
+
+		public static Scene GetActiveScene () { return active; }
+		public static int sceneCountInBuildSettings { get { return StandIn.BuildScenes.Count; } }
+
+		public static void LoadScene (int sceneBuildIndex) { LoadScene (StandIn.BuildScenes[sceneBuildIndex]); }
+		public static void LoadScene (string sceneName)
+		{
+			if (StandIn.inFrame)
+				StandIn.pendingScene = sceneName;
+			else
+				Load (sceneName);
+		}
+		public static void LoadScene (string sceneName, LoadSceneMode mode) { LoadScene (sceneName); }
+
+		internal static void Load (string sceneName)
+		{
+			foreach (GameObject go in Engine.objects.Where (g => g.transform.parent == null && !g.keptOnLoad).ToList ())
+				Engine.DestroyNow (go);
+			active = new Scene { name = sceneName, buildIndex = StandIn.BuildScenes.IndexOf (sceneName) };
+			sceneLoaded?.Invoke (active, LoadSceneMode.Single);
+		}
+	}
+}
