@@ -8,13 +8,13 @@ public class GameManagerTests : EngineTest
 	public void KeepsThePlayersChoicesAcrossASceneLoad ()
 	{
 		SceneManager.LoadScene ("scene_1_Shop");
-		GameManager manager = Make ("GameManager", null, typeof (GameManager)).GetComponent<GameManager> ();
+		GameManager manager = SceneHost.Make ("GameManager", null, typeof (GameManager)).GetComponent<GameManager> ();
 		StandIn.Step ();
 		manager.SetFlourType (4);
 		manager.SetFruitsType (FruitsType.fruits_5_strawberries);
 		manager.SetCupSprite (2, "Foremka_07");
 
-		SceneManager.sceneLoaded += (scene, mode) => Make ("GameManager", null, typeof (GameManager));
+		SceneManager.sceneLoaded += (scene, mode) => SceneHost.Make ("GameManager", null, typeof (GameManager));
 		SceneManager.LoadScene ("scene_2_Cutting");
 		StandIn.Step ();
 

@@ -9,6 +9,7 @@ public class UICamera : MonoBehaviour
 	static Camera mCurrentCamera;
 	public static Vector2 lastEventPosition;
 	public static GameObject hoveredObject;
+	internal static GameObject dragged;
 
 	static UICamera () { StandIn.OnReset += () => { list.Clear (); mCurrentCamera = null; lastEventPosition = Vector2.zero; hoveredObject = null; }; }
 
@@ -50,7 +51,9 @@ public class UICamera : MonoBehaviour
 		Vector2 from = ToScreen (item.transform.position), to = surface != null ? ToScreen (surface.transform.position) : from;
 		lastEventPosition = from;
 		Notify (item, "OnPress", true);
+		dragged = null;
 		Notify (item, "OnDragStart", null);
+		item = dragged ?? item;
 		lastEventPosition = to;
 		Notify (item, "OnDrag", to - from);
 		hoveredObject = Reaches (surface) ? surface : null;
@@ -202,15 +205,26 @@ public class UIDragDropItem : MonoBehaviour
 	protected Transform mParent;
 	protected bool mDragging;
 
-	protected virtual void Start () { mParent = transform.parent; }
+	public bool cloneOnDrag;
+
+	protected virtual void Start () { }
 	protected virtual void Update () { }
 
+	// With cloneOnDrag a copy is dragged and the item stays where it is.
 	protected virtual void OnDragStart ()
 	{
 		if (!enabled)
 			return;
-		mDragging = true;
-		OnDragDropStart ();
+		UIDragDropItem item = this;
+		if (cloneOnDrag)
+		{
+			GameObject clone = NGUITools.AddChild (transform.parent.gameObject, gameObject);
+			clone.transform.localPosition = transform.localPosition;
+			item = clone.GetComponent<UIDragDropItem> ();
+			UICamera.dragged = clone;
+		}
+		item.mDragging = true;
+		item.OnDragDropStart ();
 	}
 
 	protected virtual void OnDrag (Vector2 delta)
@@ -261,6 +275,11 @@ public class UIDragDropItem : MonoBehaviour
 			button.isEnabled = true;
 		else if (c != null)
 			c.enabled = true;
+		if (cloneOnDrag)
+		{
+			NGUITools.Destroy (gameObject);
+			return;
+		}
 		transform.parent = mParent;
 		NGUITools.MarkParentAsChanged (gameObject);
 		Reposition (mParent);
