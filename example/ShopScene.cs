@@ -111,7 +111,8 @@ public class ShopScene
 			item.SetActive (true);
 		}
 		if (unlock.HasValue)
-			scene.unlockDialog.transform.Find ("BuyButton").GetComponent<PurchaseScript> ().gridItemsToUnlock = new[] { grid.gameObject };
+			foreach (PurchaseScript buy in scene.unlockDialog.GetComponentsInChildren<PurchaseScript> (true))
+				buy.gridItemsToUnlock = new[] { grid.gameObject };
 		return grid.gameObject;
 	}
 

@@ -244,12 +244,14 @@ public class LocalGalleryManager : MonoBehaviour {
 		// A missing folder leaves its array null and shows the empty label.
 		if (Directory.Exists (folderPath)) {
 						savedFiles = Directory.GetFiles (folderPath);
+						System.Array.Sort (savedFiles);
 		} else {
 						LabelEmptyGallery.SetActive(true);
 				}
 		
 		if (Directory.Exists (folderPathThumbs)) {
 						savedFilesThumbs = Directory.GetFiles (folderPathThumbs);
+						System.Array.Sort (savedFilesThumbs);
 		} else {
 			LabelEmptyGallery.SetActive(true);
 				}

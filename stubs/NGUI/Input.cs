@@ -22,8 +22,7 @@ public class UICamera : MonoBehaviour
 	// NGUI's input reaches only active objects with an enabled collider.
 	public static bool Reaches (GameObject go)
 	{
-		Collider c = go != null && go.activeInHierarchy ? go.GetComponent<Collider> () : null;
-		return c != null && c.enabled;
+		return go != null && go.activeInHierarchy && System.Array.Exists (go.GetComponents<Collider> (), c => c.enabled);
 	}
 
 	// Host helpers. A tap: OnPress(true), OnPress(false), OnClick.
@@ -43,8 +42,9 @@ public class UICamera : MonoBehaviour
 			Notify (go, "OnPress", pressed);
 	}
 
-	// Drags item from where it is to the surface's position and lets go there.
-	public static void DragAndDrop (GameObject item, GameObject surface)
+	// Drags item from where it is to the surface's position and lets go there; onTheWay runs over
+	// the surface before the release (the host's contacts during the drag).
+	public static void DragAndDrop (GameObject item, GameObject surface, System.Action onTheWay = null)
 	{
 		if (!Reaches (item))
 			return;
@@ -57,6 +57,7 @@ public class UICamera : MonoBehaviour
 		lastEventPosition = to;
 		Notify (item, "OnDrag", to - from);
 		hoveredObject = Reaches (surface) ? surface : null;
+		onTheWay?.Invoke ();
 		Notify (hoveredObject, "OnDrop", item);
 		Notify (item, "OnPress", false);
 		Notify (item, "OnDragEnd", null);
@@ -231,6 +232,15 @@ public class UIDragDropItem : MonoBehaviour
 	{
 		if (enabled && mDragging)
 			OnDragDropMove (delta);
+	}
+
+	// Switched off mid-drag, the item lets go where it is.
+	protected virtual void OnDisable ()
+	{
+		if (!mDragging)
+			return;
+		mDragging = false;
+		OnDragDropRelease (UICamera.hoveredObject);
 	}
 
 	protected virtual void OnDragEnd ()

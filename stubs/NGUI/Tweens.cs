@@ -14,6 +14,18 @@ public class EventDelegate
 	string mMethodName;
 	Callback mCallback;
 	public bool oneShot;
+	// The arguments set in the inspector, passed to the method.
+	public Parameter[] parameters = new Parameter[0];
+
+	[Serializable]
+	public class Parameter
+	{
+		public UnityEngine.Object obj;
+
+		public Parameter () { }
+		public Parameter (UnityEngine.Object obj) { this.obj = obj; }
+		public object value { get { return obj; } }
+	}
 
 	public EventDelegate () { }
 	public EventDelegate (Callback call) { mCallback = call; mTarget = call?.Target as MonoBehaviour; mMethodName = call?.Method.Name; }
@@ -30,10 +42,11 @@ public class EventDelegate
 		}
 		for (Type t = mTarget?.GetType (); t != null; t = t.BaseType)
 		{
-			MethodInfo m = t.GetMethod (mMethodName ?? "", BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly, null, Type.EmptyTypes, null);
+			MethodInfo m = Array.Find (t.GetMethods (BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly),
+				x => x.Name == mMethodName && x.GetParameters ().Length == parameters.Length);
 			if (m != null)
 			{
-				m.Invoke (mTarget, null);
+				m.Invoke (mTarget, Array.ConvertAll (parameters, p => p.value));
 				return true;
 			}
 		}

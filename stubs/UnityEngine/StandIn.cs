@@ -67,6 +67,7 @@ namespace UnityEngine
 			keys.Clear ();
 			keysBefore.Clear ();
 			SetScreen (720, 1280);
+			Screen.sleepTimeout = SleepTimeout.SystemSetting;
 			PlayerPrefs.Forget ();
 			SceneManagement.SceneManager.Reset ();
 			OnReset?.Invoke ();
