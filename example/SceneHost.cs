@@ -73,6 +73,15 @@ public static class SceneHost
 		return sprite;
 	}
 
+	/// <summary>A tween added as a scene holds it: ping-pong, off until the game plays it.</summary>
+	public static T Tween<T> (GameObject go) where T : UITweener
+	{
+		T tween = go.AddComponent<T> ();
+		tween.style = UITweener.Style.PingPong;
+		tween.enabled = false;
+		return tween;
+	}
+
 	/// <summary>The unlock dialog (inactive) with its texts, video button and buy buttons.</summary>
 	public static GameObject UnlockDialog (Transform parent)
 	{

@@ -54,8 +54,8 @@ public class ShopScene
 		hand.transFromPos = SceneHost.Make ("From", goHand.transform).transform;
 		hand.transToPos = SceneHost.Make ("To", goHand.transform).transform;
 		hand.goHand = SceneHost.Sprite ("Hand", goHand.transform, "hand").gameObject;
-		hand.tweenPosition = Tween<TweenPosition> (hand.goHand);
-		hand.tweenAlpha = Tween<TweenAlpha> (hand.goHand);
+		hand.tweenPosition = SceneHost.Tween<TweenPosition> (hand.goHand);
+		hand.tweenAlpha = SceneHost.Tween<TweenAlpha> (hand.goHand);
 
 		scene.banner = basket.bannerItemView = SceneHost.Make ("BannerView", root);
 		scene.banner.SetActive (false);
@@ -64,14 +64,6 @@ public class ShopScene
 		goHand.SetActive (true);
 		goBasket.SetActive (true);
 		return scene;
-	}
-
-	static T Tween<T> (GameObject go) where T : UITweener
-	{
-		T tween = go.AddComponent<T> ();
-		tween.style = UITweener.Style.PingPong;
-		tween.enabled = false;
-		return tween;
 	}
 
 	static TweenScale Pulse (GameObject grid, int item)
@@ -99,7 +91,7 @@ public class ShopScene
 			drag.bChangeParent = false;
 			drag.goDragDropManager = scene.basket.gameObject;
 			SceneHost.Sprite ("Sprite", item.transform, sprite + i.ToString ("00"));
-			Tween<TweenScale> (item.transform.Find ("Sprite").gameObject).to = new Vector3 (1.2f, 1.2f, 1);
+			SceneHost.Tween<TweenScale> (item.transform.Find ("Sprite").gameObject).to = new Vector3 (1.2f, 1.2f, 1);
 			if (unlock.HasValue)
 			{
 				ShowUnlockDialog show = item.AddComponent<ShowUnlockDialog> ();
@@ -127,7 +119,7 @@ public class ShopScene
 		move.basketManager = basket;
 		move.fScrollDist = 500;
 		move.fStepFactor = -0.3f * side;
-		Tween<TweenScale> (arrow).to = new Vector3 (1.2f, 1.2f, 1);
+		SceneHost.Tween<TweenScale> (arrow).to = new Vector3 (1.2f, 1.2f, 1);
 		arrow.SetActive (true);
 		return arrow;
 	}

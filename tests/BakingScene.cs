@@ -52,11 +52,11 @@ public class BakingScene
 		drag.prefab = s.trayInOven;
 
 		s.hand = m.handObject = SceneHost.Sprite ("Hand", root, "hand", new Vector3 (200, 100)).gameObject;
-		TweenPosition handMove = Tween<TweenPosition> (s.hand);
+		TweenPosition handMove = SceneHost.Tween<TweenPosition> (s.hand);
 		handMove.from = s.tray.transform.localPosition;
 		handMove.to = s.oven.transform.localPosition;
-		Tween<TweenAlpha> (s.hand).from = 0;
-		Tween<TweenScale> (s.hand).to = new Vector3 (1.2f, 1.2f, 1);
+		SceneHost.Tween<TweenAlpha> (s.hand).from = 0;
+		SceneHost.Tween<TweenScale> (s.hand).to = new Vector3 (1.2f, 1.2f, 1);
 		s.handle = SceneHost.Button ("OvenHandle", root, new Vector3 (200, 100), typeof (ButtonOvenHandle));
 		s.handle.GetComponent<ButtonOvenHandle> ().ovenObject = s.oven;
 		s.handle.GetComponent<ButtonOvenHandle> ().handObject = s.hand;
@@ -70,7 +70,7 @@ public class BakingScene
 		SceneHost.Make ("TurnOnSound", s.onOff.transform, typeof (UIPlaySound)).SetActive (false);
 		m.ovenLight = Hidden (SceneHost.Sprite ("OvenLight", root, "light").gameObject);
 
-		s.indicator = Tween<TweenPosition> ((m.tempIndicator = SceneHost.Sprite ("TempIndicator", root, "indicator", new Vector3 (-85, 450)).gameObject));
+		s.indicator = SceneHost.Tween<TweenPosition> ((m.tempIndicator = SceneHost.Sprite ("TempIndicator", root, "indicator", new Vector3 (-85, 450)).gameObject));
 		s.indicator.style = UITweener.Style.Once;
 		s.indicator.from = new Vector3 (-85, 450);
 		s.indicator.to = new Vector3 (65, 450);
@@ -78,7 +78,7 @@ public class BakingScene
 		m.labelNotBacked = Hidden (SceneHost.Make<UILabel> ("LabelNotBaked", root).gameObject);
 		m.labelPerfect = Hidden (SceneHost.Make<UILabel> ("LabelPerfect", root).gameObject);
 		m.labelBurned = Hidden (SceneHost.Make<UILabel> ("LabelBurned", root).gameObject);
-		Tween<TweenAlpha> (m.labelBurned).from = 0;
+		SceneHost.Tween<TweenAlpha> (m.labelBurned).from = 0;
 		s.next = m.goNext = Hidden (SceneHost.Button ("Next", root, new Vector3 (250, -550), typeof (ButtonNext)));
 		m.bannerItemView = Hidden (SceneHost.Make ("BannerView", root));
 		root.gameObject.SetActive (true);
@@ -89,13 +89,5 @@ public class BakingScene
 	{
 		go.SetActive (false);
 		return go;
-	}
-
-	static T Tween<T> (GameObject go) where T : UITweener
-	{
-		T tween = go.AddComponent<T> ();
-		tween.style = UITweener.Style.PingPong;
-		tween.enabled = false;
-		return tween;
 	}
 }

@@ -80,8 +80,8 @@ public static class FillingScene
 		hand.transToPos = SceneHost.Make ("To", goHand.transform).transform;
 		hand.transToPos.localPosition = new Vector3 (-270, -300);
 		hand.goHand = SceneHost.Sprite ("Hand", goHand.transform, "hand").gameObject;
-		hand.tweenPosition = Tween<TweenPosition> (hand.goHand);
-		hand.tweenAlpha = Tween<TweenAlpha> (hand.goHand);
+		hand.tweenPosition = SceneHost.Tween<TweenPosition> (hand.goHand);
+		hand.tweenAlpha = SceneHost.Tween<TweenAlpha> (hand.goHand);
 
 		m.goNext = SceneHost.Button ("Next", root, new Vector3 (250, -550), typeof (ButtonNext));
 		m.goNext.GetComponent<ButtonNext> ().goNextPhaseManager = goManager;
@@ -105,13 +105,5 @@ public static class FillingScene
 		move.fScrollDist = 2000;
 		move.fStepFactor = -0.3f * side;
 		return arrow;
-	}
-
-	static T Tween<T> (GameObject go) where T : UITweener
-	{
-		T tween = go.AddComponent<T> ();
-		tween.style = UITweener.Style.PingPong;
-		tween.enabled = false;
-		return tween;
 	}
 }
