@@ -279,7 +279,7 @@ public class DecoratingManager : MonoBehaviour
         {
             foreach (Transform background in ContainterBackgrounds.transform)
             {
-                var bgName = background.GetComponentInChildren<UISprite>().spriteName;
+                var bgName = background.GetComponentInChildren<UISprite>(true).spriteName;
                 var scene = SceneManager.GetActiveScene();
                 // Without premium, a background is still unlocked when the data controller reports
                 // it unlocked for this scene, keyed by its sprite name.
@@ -817,7 +817,7 @@ public class DecoratingManager : MonoBehaviour
                 {
                     foreach (Transform background in ContainterBackgrounds.transform)
                     {
-                        var bgName = background.GetComponentInChildren<UISprite>().spriteName;
+                        var bgName = background.GetComponentInChildren<UISprite>(true).spriteName;
                         var scene = SceneManager.GetActiveScene();
                         if (dataController != null && !dataController.checkIsLocked(scene.name, bgName))
                         { 
