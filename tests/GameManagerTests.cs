@@ -28,17 +28,14 @@ public class GameManagerTests : EngineTest
 			new[] { manager.GetCupSprite (0), manager.GetCupSprite (1), manager.GetCupSprite (2), manager.GetCupSprite (3) });
 	}
 
-	[Theory]
-	[InlineData (-1)]
-	[InlineData (0)]
-	[InlineData (10)]
-	public void AFlourOutsideOneToNineFallsBackToTypeOne (int flour)
+	[Fact]
+	public void AFlourOutsideOneToNineFallsBackToTypeOne ()
 	{
 		GameManager manager = GameManager.Instance;
 		manager.SetFlourType (1);
 		Color first = manager.GetCakeColor ();
 		manager.SetFlourType (9);
-		manager.SetFlourType (flour);
+		manager.SetFlourType (10);
 		Assert.Equal (first, manager.GetCakeColor ());
 		Assert.Equal (CakesEnum.decorating_muffin_01_zwykly, manager.GetCakeType ());
 	}

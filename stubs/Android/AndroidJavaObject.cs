@@ -25,7 +25,6 @@ namespace UnityEngine
 		public T Call<T> (string methodName, params object[] args) { return AndroidDevice.As<T> (AndroidDevice.Answer (className, this, methodName, args)); }
 		public void CallStatic (string methodName, params object[] args) { AndroidDevice.Answer (className, null, methodName, args); }
 		public T CallStatic<T> (string methodName, params object[] args) { return AndroidDevice.As<T> (AndroidDevice.Answer (className, null, methodName, args)); }
-		public T Get<T> (string fieldName) { return AndroidDevice.As<T> (AndroidDevice.Answer (className, this, fieldName, null)); }
 		public T GetStatic<T> (string fieldName) { return AndroidDevice.As<T> (AndroidDevice.Answer (className, null, fieldName, null)); }
 
 		// Nothing is held on a Java side here.

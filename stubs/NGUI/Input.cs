@@ -90,7 +90,7 @@ public class UIEventListener : MonoBehaviour
 
 public class UIButtonColor : MonoBehaviour
 {
-	public enum State { Normal, Hover, Pressed, Disabled }
+	public enum State { Normal, Disabled }
 
 	public GameObject tweenTarget;
 	public Color disabledColor = Color.grey;
@@ -98,11 +98,6 @@ public class UIButtonColor : MonoBehaviour
 	protected State mState = State.Normal;
 	protected bool mInitDone;
 
-	public Color defaultColor
-	{
-		get { if (!mInitDone) OnInit (); return mDefaultColor; }
-		set { if (!mInitDone) OnInit (); mDefaultColor = value; if (mState == State.Normal) SetState (State.Normal, true); }
-	}
 	public virtual bool isEnabled { get { return enabled; } set { enabled = value; } }
 	protected T OnTarget<T> () { return (tweenTarget != null ? tweenTarget : gameObject).GetComponent<T> (); }
 

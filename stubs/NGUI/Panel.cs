@@ -36,7 +36,6 @@ public class UIPanel : UIRect
 			return Corners (r.x - r.z * 0.5f, r.y - r.w * 0.5f, r.x + r.z * 0.5f, r.y + r.w * 0.5f);
 		}
 	}
-	public Vector3[] worldCorners { get { return ToWorld (localCorners); } }
 
 	public bool IsVisible (Vector3 worldPos)
 	{
@@ -53,7 +52,7 @@ public class UIPanel : UIRect
 // Moves the panel's transform and shifts its clip offset the other way, so the clip area stays put.
 public class UIScrollView : MonoBehaviour
 {
-	public enum Movement { Horizontal, Vertical, Unrestricted }
+	public enum Movement { Horizontal, Vertical }
 
 	public Movement movement = Movement.Horizontal;
 	public UIPanel panel { get { return GetComponent<UIPanel> (); } }

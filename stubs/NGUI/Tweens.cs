@@ -8,11 +8,8 @@ using UnityEngine;
 [Serializable]
 public class EventDelegate
 {
-	public delegate void Callback ();
-
 	MonoBehaviour mTarget;
 	string mMethodName;
-	Callback mCallback;
 	public bool oneShot;
 	// The arguments set in the inspector, passed to the method.
 	public Parameter[] parameters = new Parameter[0];
@@ -22,24 +19,16 @@ public class EventDelegate
 	{
 		public UnityEngine.Object obj;
 
-		public Parameter () { }
 		public Parameter (UnityEngine.Object obj) { this.obj = obj; }
 		public object value { get { return obj; } }
 	}
 
-	public EventDelegate () { }
-	public EventDelegate (Callback call) { mCallback = call; mTarget = call?.Target as MonoBehaviour; mMethodName = call?.Method.Name; }
 	public EventDelegate (MonoBehaviour target, string methodName) { mTarget = target; mMethodName = methodName; }
 
 	public bool Execute ()
 	{
 		if (!ReferenceEquals (mTarget, null) && mTarget == null)
 			return false;
-		if (mCallback != null)
-		{
-			mCallback ();
-			return true;
-		}
 		for (Type t = mTarget?.GetType (); t != null; t = t.BaseType)
 		{
 			MethodInfo m = Array.Find (t.GetMethods (BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly),
@@ -80,8 +69,6 @@ public abstract class UITweener : MonoBehaviour
 	public List<EventDelegate> onFinished = new List<EventDelegate> ();
 	float mFactor, mDirection = 1f, mWait;
 	bool mStarted;
-
-	public float tweenFactor { get { return mFactor; } set { mFactor = Mathf.Clamp01 (value); } }
 
 	protected virtual void Start () { Update (); }
 	protected virtual void OnDisable () { mStarted = false; }

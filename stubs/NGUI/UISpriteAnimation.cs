@@ -14,11 +14,8 @@ public class UISpriteAnimation : MonoBehaviour
 	protected bool mActive = true;
 	protected List<string> mSpriteNames = new List<string> ();
 
-	public int frames { get { return mSpriteNames.Count; } }
 	public int framesPerSecond { get { return mFPS; } set { mFPS = value; } }
 	public string namePrefix { get { return mPrefix; } set { mPrefix = value ?? ""; RebuildSpriteList (); } }
-	public bool loop { get { return mLoop; } set { mLoop = value; } }
-	public bool isPlaying { get { return mActive; } }
 
 	protected virtual void Start () { RebuildSpriteList (); }
 
@@ -55,11 +52,4 @@ public class UISpriteAnimation : MonoBehaviour
 
 	public virtual void Play () { mActive = true; }
 	public virtual void Pause () { mActive = false; }
-	public virtual void ResetToBeginning ()
-	{
-		mActive = true;
-		mIndex = 0;
-		if (mSprite != null && mSpriteNames.Count > 0)
-			mSprite.spriteName = mSpriteNames[0];
-	}
 }

@@ -9,8 +9,6 @@ namespace UnityEngine
 
 		public AudioClip clip { get; set; }
 		public float volume { get; set; } = 1f;
-		public bool loop { get; set; }
-		public bool isPlaying { get { return playing && isActiveAndEnabled; } }
 
 		public void Play() { playing = true; }
 		public void Pause() { playing = false; }

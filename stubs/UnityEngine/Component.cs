@@ -3,7 +3,6 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using System.Linq;
 
 namespace UnityEngine
 {
@@ -17,22 +16,14 @@ namespace UnityEngine
 		public string tag { get { return owner.tag; } set { owner.tag = value; } }
 		public bool CompareTag (string tag) { return owner.tag == tag; }
 
-		public Component GetComponent (Type type) { return owner.GetComponent (type); }
 		public T GetComponent<T> () { return owner.GetComponent<T> (); }
-		public Component GetComponent (string type) { return owner.GetComponent (type); }
 		public T[] GetComponents<T> () { return owner.GetComponents<T> (); }
 		public T GetComponentInChildren<T> () { return owner.GetComponentInChildren<T> (); }
 		public T GetComponentInChildren<T> (bool includeInactive) { return owner.GetComponentInChildren<T> (includeInactive); }
 		public T[] GetComponentsInChildren<T> () { return owner.GetComponentsInChildren<T> (); }
-		public T[] GetComponentsInChildren<T> (bool includeInactive) { return owner.GetComponentsInChildren<T> (includeInactive); }
 		public T GetComponentInParent<T> () { return owner.GetComponentInParent<T> (); }
-		public T[] GetComponentsInParent<T> (bool includeInactive = false) { return owner.GetComponentsInParent<T> (includeInactive); }
 
-		public void SendMessage (string methodName) { owner.SendMessage (methodName); }
 		public void SendMessage (string methodName, object value) { owner.SendMessage (methodName, value); }
-		public void SendMessage (string methodName, SendMessageOptions options) { owner.SendMessage (methodName, options); }
-		public void SendMessage (string methodName, object value, SendMessageOptions options) { owner.SendMessage (methodName, value, options); }
-		public void BroadcastMessage (string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver) { owner.BroadcastMessage (methodName, value, options); }
 	}
 
 	public class Behaviour : Component
@@ -51,16 +42,12 @@ namespace UnityEngine
 					Engine.Call (b, value ? "OnEnable" : "OnDisable");
 			}
 		}
-		public bool isActiveAndEnabled { get { return enabledState && gameObject.activeInHierarchy; } }
 	}
 
 	public class MonoBehaviour : Behaviour
 	{
 		internal bool awoken, started;
 		internal readonly List<Coroutine> coroutines = new List<Coroutine> ();
-
-		public bool useGUILayout { get; set; }
-		public static void print (object message) { Debug.Log (message); }
 
 		public Coroutine StartCoroutine (IEnumerator routine)
 		{
@@ -74,11 +61,6 @@ namespace UnityEngine
 			c.Resume (StandIn.Phase.Update);
 			return c;
 		}
-		public Coroutine StartCoroutine (string methodName) { return StartCoroutine ((IEnumerator)Engine.Call (this, methodName)); }
-		public Coroutine StartCoroutine (string methodName, object value) { return StartCoroutine ((IEnumerator)Engine.Call (this, methodName, value, true)); }
-		public void StopCoroutine (Coroutine routine) { if (routine != null) routine.done = true; }
-		public void StopCoroutine (IEnumerator routine) { foreach (Coroutine c in coroutines.Where (c => c.routine == routine)) c.done = true; }
-		public void StopCoroutine (string methodName) { }
 		public void StopAllCoroutines ()
 		{
 			foreach (Coroutine c in coroutines)

@@ -1,6 +1,6 @@
 // Stand-in for the engine's data services: PlayerPrefs (kept in a file under the persistent data
 // folder), Resources.Load (files of src/Resources copied to the output), TextAsset, JsonUtility
-// (public and [SerializeField] fields of [Serializable] types), Debug and the inspector attributes.
+// (public and [SerializeField] fields of [Serializable] types), Debug and SerializeField.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -40,32 +40,15 @@ namespace UnityEngine
 		}
 		public static void Save () { File.WriteAllText (FilePath, JsonSerializer.Serialize (Values)); }
 		public static void SetInt (string key, int value) { Set (key, value.ToString ()); }
-		public static void SetFloat (string key, float value) { Set (key, value.ToString (System.Globalization.CultureInfo.InvariantCulture)); }
 		public static void SetString (string key, string value) { Set (key, value); }
 		public static int GetInt (string key, int defaultValue = 0) { return Values.TryGetValue (key, out string v) && int.TryParse (v, out int i) ? i : defaultValue; }
-		public static float GetFloat (string key, float defaultValue = 0f)
-		{
-			return Values.TryGetValue (key, out string v) && float.TryParse (v, System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out float f) ? f : defaultValue;
-		}
 		public static string GetString (string key, string defaultValue = "") { return Values.TryGetValue (key, out string v) ? v : defaultValue; }
-		public static bool HasKey (string key) { return Values.ContainsKey (key); }
-		public static void DeleteKey (string key)
-		{
-			Values.Remove (key);
-			Save ();
-		}
-		public static void DeleteAll ()
-		{
-			Values.Clear ();
-			Save ();
-		}
 	}
 
 	public class TextAsset : Object
 	{
 		public TextAsset (string text) { this.text = text; }
 		public string text { get; }
-		public byte[] bytes { get { return System.Text.Encoding.UTF8.GetBytes (text); } }
 	}
 
 	public static class Resources
@@ -91,7 +74,6 @@ namespace UnityEngine
 			tex.name = Path.GetFileName (path);
 			return tex;
 		}
-		public static Object Load (string path, Type type) { Object o = Load (path); return type.IsInstanceOfType (o) ? o : null; }
 		public static T Load<T> (string path) where T : Object { return Load (path) as T; }
 	}
 
@@ -132,28 +114,9 @@ namespace UnityEngine
 			StandIn.Log?.WriteLine ((kind ?? "") + message);
 		}
 		public static void Log (object message) { Write (null, message); }
-		public static void Log (object message, Object context) { Write (null, message); }
-		public static void LogFormat (string format, params object[] args) { Write (null, string.Format (format, args)); }
-		public static void LogWarning (object message) { StandIn.Log?.WriteLine ("Warning: " + message); }
-		public static void LogWarning (object message, Object context) { LogWarning (message); }
 		public static void LogError (object message) { Write ("Error: ", message); }
-		public static void LogError (object message, Object context) { Write ("Error: ", message); }
-		public static void LogErrorFormat (string format, params object[] args) { Write ("Error: ", string.Format (format, args)); }
 		public static void LogException (Exception exception) { Write ("Exception: ", exception); }
-		public static void DrawLine (Vector3 start, Vector3 end) { }
-		public static void DrawLine (Vector3 start, Vector3 end, Color color) { }
-		public static void DrawRay (Vector3 start, Vector3 dir) { }
 	}
 
 	[AttributeUsage (AttributeTargets.Field)] public sealed class SerializeField : Attribute { }
-	[AttributeUsage (AttributeTargets.Field)] public sealed class HideInInspector : Attribute { }
-	[AttributeUsage (AttributeTargets.Field)] public sealed class RangeAttribute : Attribute { public RangeAttribute (float min, float max) { } }
-	[AttributeUsage (AttributeTargets.Field)] public sealed class HeaderAttribute : Attribute { public HeaderAttribute (string header) { } }
-	[AttributeUsage (AttributeTargets.Field)] public sealed class TooltipAttribute : Attribute { public TooltipAttribute (string tooltip) { } }
-	[AttributeUsage (AttributeTargets.Field)] public sealed class SpaceAttribute : Attribute { public SpaceAttribute (float height = 8) { } }
-	[AttributeUsage (AttributeTargets.Field)] public sealed class TextAreaAttribute : Attribute { public TextAreaAttribute (int minLines = 3, int maxLines = 3) { } }
-	[AttributeUsage (AttributeTargets.Class, AllowMultiple = true)] public sealed class RequireComponent : Attribute { public RequireComponent (Type type) { } }
-	[AttributeUsage (AttributeTargets.Class)] public sealed class ExecuteInEditMode : Attribute { }
-	[AttributeUsage (AttributeTargets.Class)] public sealed class AddComponentMenu : Attribute { public AddComponentMenu (string menuName) { } }
-	[AttributeUsage (AttributeTargets.Class)] public sealed class DisallowMultipleComponent : Attribute { }
 }

@@ -16,11 +16,6 @@ namespace UnityEngine
 
 		public GameObject () : this ("New Game Object") { }
 		public GameObject (string name) : this (name, true) { }
-		public GameObject (string name, params Type[] components) : this (name, true)
-		{
-			foreach (Type t in components)
-				AddComponent (t);
-		}
 		internal GameObject (string name, bool register)
 		{
 			this.name = name;
@@ -34,7 +29,6 @@ namespace UnityEngine
 		public string tag { get; set; } = "Untagged";
 		public int layer { get; set; }
 		public bool isStatic { get; set; }
-		public SceneManagement.Scene scene { get { return SceneManagement.SceneManager.GetActiveScene (); } }
 		public bool activeSelf { get { return activeState; } internal set { activeState = value; } }
 		public bool activeInHierarchy
 		{
@@ -49,8 +43,6 @@ namespace UnityEngine
 			activeState = value;
 			Engine.Activate (this, was);
 		}
-
-		public bool CompareTag (string tag) { return this.tag == tag; }
 
 		public Component AddComponent (Type type)
 		{
@@ -69,10 +61,7 @@ namespace UnityEngine
 		public T AddComponent<T> () where T : Component { return (T)AddComponent (typeof (T)); }
 
 		IEnumerable<Component> Live (Type type) { return components.Where (c => !c.destroyed && type.IsInstanceOfType (c)); }
-		public Component GetComponent (Type type) { return Live (type).FirstOrDefault (); }
 		public T GetComponent<T> () { return Live (typeof (T)).OfType<T> ().FirstOrDefault (); }
-		public Component GetComponent (string type) { return components.FirstOrDefault (c => !c.destroyed && c.GetType ().Name == type); }
-		public Component[] GetComponents (Type type) { return Live (type).ToArray (); }
 		public T[] GetComponents<T> () { return Live (typeof (T)).OfType<T> ().ToArray (); }
 		public T[] GetComponentsInChildren<T> () { return GetComponentsInChildren<T> (false); }
 		public T[] GetComponentsInChildren<T> (bool includeInactive)
@@ -82,21 +71,12 @@ namespace UnityEngine
 		}
 		public T GetComponentInChildren<T> () { return GetComponentInChildren<T> (false); }
 		public T GetComponentInChildren<T> (bool includeInactive) { return GetComponentsInChildren<T> (includeInactive).FirstOrDefault (); }
-		public Component GetComponentInChildren (Type type) { return Engine.Subtree (this).Where (g => g.activeInHierarchy).SelectMany (g => g.Live (type)).FirstOrDefault (); }
 		public T GetComponentInParent<T> ()
 		{
 			for (Transform t = trans; t != null; t = t.parentTransform)
 				if (t.gameObject.activeInHierarchy && t.gameObject.GetComponent<T> () is T found && found != null)
 					return found;
 			return default (T);
-		}
-		public T[] GetComponentsInParent<T> (bool includeInactive = false)
-		{
-			var list = new List<T> ();
-			for (Transform t = trans; t != null; t = t.parentTransform)
-				if (includeInactive || t.gameObject.activeInHierarchy)
-					list.AddRange (t.gameObject.GetComponents<T> ());
-			return list.ToArray ();
 		}
 
 		public void SendMessage (string methodName) { SendMessage (methodName, null, SendMessageOptions.RequireReceiver, false); }
@@ -119,12 +99,6 @@ namespace UnityEngine
 				Debug.LogError ("SendMessage " + methodName + " has no receiver!");
 		}
 
-		public void BroadcastMessage (string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
-		{
-			foreach (GameObject g in Engine.Subtree (this).ToList ())
-				g.SendMessage (methodName, value, SendMessageOptions.DontRequireReceiver, value != null);
-		}
-
 		/// <summary>An active object by name, or by path "A/B" (a leading "/" means a root).</summary>
 		public static GameObject Find (string name)
 		{
@@ -144,7 +118,6 @@ namespace UnityEngine
 		}
 
 		public static GameObject FindGameObjectWithTag (string tag) { return FindGameObjectsWithTag (tag).FirstOrDefault (); }
-		public static GameObject FindWithTag (string tag) { return FindGameObjectWithTag (tag); }
 		public static GameObject[] FindGameObjectsWithTag (string tag)
 		{
 			return Engine.objects.Where (g => !g.destroyed && g.activeInHierarchy && g.tag == tag).ToArray ();

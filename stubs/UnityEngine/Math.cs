@@ -17,48 +17,24 @@ namespace UnityEngine
 	public struct Mathf
 	{
 		public const float PI = (float)Math.PI;
-		public const float Infinity = float.PositiveInfinity;
-		public const float NegativeInfinity = float.NegativeInfinity;
 		public const float Deg2Rad = PI / 180f;
 		public const float Rad2Deg = 180f / PI;
-		public static readonly float Epsilon = float.Epsilon;
 		public static float Abs (float f) => Math.Abs (f);
-		public static int Abs (int i) => Math.Abs (i);
 		public static float Min (float a, float b) => a < b ? a : b;
-		public static int Min (int a, int b) => a < b ? a : b;
 		public static float Max (float a, float b) => a > b ? a : b;
 		public static int Max (int a, int b) => a > b ? a : b;
-		public static float Min (params float[] v) { if (v.Length == 0) return 0f; float m = v[0]; foreach (float f in v) m = Min (m, f); return m; }
-		public static int Min (params int[] v) { if (v.Length == 0) return 0; int m = v[0]; foreach (int i in v) m = Min (m, i); return m; }
-		public static float Max (params float[] v) { if (v.Length == 0) return 0f; float m = v[0]; foreach (float f in v) m = Max (m, f); return m; }
-		public static int Max (params int[] v) { if (v.Length == 0) return 0; int m = v[0]; foreach (int i in v) m = Max (m, i); return m; }
 		public static float Clamp (float v, float min, float max) => v < min ? min : v > max ? max : v;
 		public static int Clamp (int v, int min, int max) => v < min ? min : v > max ? max : v;
 		public static float Clamp01 (float v) => Clamp (v, 0f, 1f);
 		public static float Lerp (float a, float b, float t) => a + (b - a) * Clamp01 (t);
-		public static float InverseLerp (float a, float b, float v) => a != b ? Clamp01 ((v - a) / (b - a)) : 0f;
-		public static float LerpAngle (float a, float b, float t) => a + DeltaAngle (a, b) * Clamp01 (t);
-		public static float MoveTowards (float c, float t, float d) => Abs (t - c) <= d ? t : c + Sign (t - c) * d;
 		public static float Sin (float f) => (float)Math.Sin (f);
 		public static float Cos (float f) => (float)Math.Cos (f);
-		public static float Tan (float f) => (float)Math.Tan (f);
-		public static float Atan (float f) => (float)Math.Atan (f);
 		public static float Atan2 (float y, float x) => (float)Math.Atan2 (y, x);
-		public static float Acos (float f) => (float)Math.Acos (f);
-		public static float Sqrt (float f) => (float)Math.Sqrt (f);
-		public static float Pow (float f, float p) => (float)Math.Pow (f, p);
 		public static float Floor (float f) => (float)Math.Floor (f);
 		public static float Ceil (float f) => (float)Math.Ceiling (f);
 		public static float Round (float f) => (float)Math.Round (f);
-		public static int FloorToInt (float f) => (int)Math.Floor (f);
-		public static int CeilToInt (float f) => (int)Math.Ceiling (f);
 		public static int RoundToInt (float f) => (int)Math.Round (f);
 		public static float Sign (float f) => f >= 0f ? 1f : -1f;
-		public static bool Approximately (float a, float b) => Abs (b - a) < Max (1e-6f * Max (Abs (a), Abs (b)), Epsilon * 8f);
-		public static float Repeat (float t, float length) => Clamp (t - Floor (t / length) * length, 0f, length);
-		public static float PingPong (float t, float length) { t = Repeat (t, length * 2f); return length - Abs (t - length); }
-		public static float DeltaAngle (float current, float target) { float d = Repeat (target - current, 360f); return d > 180f ? d - 360f : d; }
-		public static float SmoothStep (float from, float to, float t) { t = Clamp01 (t); t = t * t * (3f - 2f * t); return from + (to - from) * t; }
 	}
 
 	public struct Rect
@@ -68,16 +44,6 @@ namespace UnityEngine
 		public float width { get; set; }
 		public float height { get; set; }
 		public Rect (float x, float y, float width, float height) { this.x = x; this.y = y; this.width = width; this.height = height; }
-		public Rect (Vector2 position, Vector2 size) : this (position.x, position.y, size.x, size.y) { }
-		public float xMin { get => x; set { float m = xMax; x = value; width = m - value; } }
-		public float yMin { get => y; set { float m = yMax; y = value; height = m - value; } }
-		public float xMax { get => x + width; set => width = value - x; }
-		public float yMax { get => y + height; set => height = value - y; }
-		public Vector2 position { get => new Vector2 (x, y); set { x = value.x; y = value.y; } }
-		public Vector2 size { get => new Vector2 (width, height); set { width = value.x; height = value.y; } }
-		public Vector2 center { get => new Vector2 (x + width / 2f, y + height / 2f); set { x = value.x - width / 2f; y = value.y - height / 2f; } }
-		public bool Contains (Vector2 p) => p.x >= xMin && p.x < xMax && p.y >= yMin && p.y < yMax;
-		public bool Contains (Vector3 p) => Contains ((Vector2)p);
 		public static bool operator == (Rect a, Rect b) => a.x == b.x && a.y == b.y && a.width == b.width && a.height == b.height;
 		public static bool operator != (Rect a, Rect b) => !(a == b);
 		public override bool Equals (object o) => o is Rect r && this == r;
@@ -90,14 +56,11 @@ namespace UnityEngine
 		public Vector3 center { get; set; }
 		public Vector3 extents { get; set; }
 		public Bounds (Vector3 center, Vector3 size) { this.center = center; extents = size * 0.5f; }
-		public Vector3 size { get => extents * 2f; set => extents = value * 0.5f; }
 		public Vector3 min { get => center - extents; set => SetMinMax (value, max); }
 		public Vector3 max { get => center + extents; set => SetMinMax (min, value); }
 		public void SetMinMax (Vector3 min, Vector3 max) { extents = (max - min) * 0.5f; center = min + extents; }
 		public bool Contains (Vector3 p) { Vector3 a = min, b = max; return p.x >= a.x && p.x <= b.x && p.y >= a.y && p.y <= b.y && p.z >= a.z && p.z <= b.z; }
 		public bool Intersects (Bounds o) { Vector3 a = min, b = max, c = o.min, d = o.max; return a.x <= d.x && b.x >= c.x && a.y <= d.y && b.y >= c.y && a.z <= d.z && b.z >= c.z; }
-		public void Encapsulate (Vector3 p) => SetMinMax (Vector3.Min (min, p), Vector3.Max (max, p));
-		public void Encapsulate (Bounds b) { Encapsulate (b.min); Encapsulate (b.max); }
 		public override string ToString () => "Center: " + center + ", Extents: " + extents;
 	}
 
@@ -107,7 +70,6 @@ namespace UnityEngine
 		public Vector3 origin { get; set; }
 		public Vector3 direction { get => dir; set => dir = value.normalized; }
 		public Ray (Vector3 origin, Vector3 direction) { this.origin = origin; dir = direction.normalized; }
-		public Vector3 GetPoint (float distance) => origin + dir * distance;
 		public override string ToString () => "Origin: " + origin + ", Dir: " + dir;
 	}
 }

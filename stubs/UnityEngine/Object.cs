@@ -10,7 +10,7 @@ using System.Reflection;
 namespace UnityEngine
 {
 	[Flags]
-	public enum HideFlags { None = 0, HideInHierarchy = 1, HideInInspector = 2, DontSaveInEditor = 4, NotEditable = 8, DontSaveInBuild = 16, DontUnloadUnusedAsset = 32, DontSave = 52, HideAndDontSave = 61 }
+	public enum HideFlags { HideAndDontSave = 61 }
 
 	public class Object
 	{
@@ -21,7 +21,6 @@ namespace UnityEngine
 
 		public virtual string name { get { return objectName; } set { objectName = value; } }
 		public HideFlags hideFlags { get; set; }
-		public int GetInstanceID () { return id; }
 		public override string ToString () { return name + " (" + GetType ().Name + ")"; }
 
 		static bool IsNull (Object o) { return ReferenceEquals (o, null) || o.destroyed; }
@@ -46,18 +45,10 @@ namespace UnityEngine
 
 		public static Object FindObjectOfType (Type type) { return Engine.Find (type).FirstOrDefault (); }
 		public static T FindObjectOfType<T> () where T : Object { return Engine.Find (typeof (T)).OfType<T> ().FirstOrDefault (); }
-		public static Object[] FindObjectsOfType (Type type) { return Engine.Find (type).ToArray (); }
 		public static T[] FindObjectsOfType<T> () where T : Object { return Engine.Find (typeof (T)).OfType<T> ().ToArray (); }
 
-		public static Object Instantiate (Object original) { return Clone (original, null, null, null, false); }
-		public static Object Instantiate (Object original, Transform parent) { return Clone (original, parent, null, null, false); }
 		public static Object Instantiate (Object original, Transform parent, bool instantiateInWorldSpace) { return Clone (original, parent, null, null, instantiateInWorldSpace); }
-		public static Object Instantiate (Object original, Vector3 position, Quaternion rotation) { return Clone (original, null, position, rotation, true); }
-		public static Object Instantiate (Object original, Vector3 position, Quaternion rotation, Transform parent) { return Clone (original, parent, position, rotation, true); }
-		public static T Instantiate<T> (T original) where T : Object { return (T)Clone (original, null, null, null, false); }
 		public static T Instantiate<T> (T original, Transform parent) where T : Object { return (T)Clone (original, parent, null, null, false); }
-		public static T Instantiate<T> (T original, Vector3 position, Quaternion rotation) where T : Object { return (T)Clone (original, null, position, rotation, true); }
-		public static T Instantiate<T> (T original, Vector3 position, Quaternion rotation, Transform parent) where T : Object { return (T)Clone (original, parent, position, rotation, true); }
 
 		static Object Clone (Object original, Transform parent, Vector3? position, Quaternion? rotation, bool worldSpace)
 		{

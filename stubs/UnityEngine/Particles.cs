@@ -10,8 +10,6 @@ namespace UnityEngine
 
 		public bool isPlaying { get { return playing; } }
 		public void Play() { playing = true; }
-		public void Pause() { playing = false; }
-		public void Stop() { playing = false; }
 
 		public MainModule main { get { return new MainModule(this); } }
 		public EmissionModule emission { get { return new EmissionModule(this); } }
@@ -21,7 +19,6 @@ namespace UnityEngine
 		{
 			public Color color { get; set; }
 			public MinMaxGradient(Color color) { this.color = color; }
-			public static implicit operator MinMaxGradient(Color color) { return new MinMaxGradient(color); }
 		}
 
 		// Modules are views of their system: setting a copy's property sets the system's.

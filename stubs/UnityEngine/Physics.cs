@@ -41,7 +41,6 @@ namespace UnityEngine
 
 	public abstract class Collider : Behaviour
 	{
-		public bool isTrigger { get; set; }
 		public abstract Bounds bounds { get; }
 	}
 
@@ -145,7 +144,7 @@ namespace UnityEngine
 		internal override Vector2[] LocalShape() { return points; }
 	}
 
-	public enum RigidbodyType2D { Dynamic = 0, Kinematic = 1, Static = 2 }
+	public enum RigidbodyType2D { Dynamic = 0, Kinematic = 1 }
 
 	// No simulation: the host moves falling bodies.
 	public class Rigidbody2D : Component

@@ -1,6 +1,5 @@
 // Stand-in for the engine's view of the device and the player: Time, Input, Screen, SystemInfo
 // and Application. The host sets their values through StandIn.
-using System;
 using System.Linq;
 
 namespace UnityEngine
@@ -9,40 +8,26 @@ namespace UnityEngine
 	{
 		public static float time { get; internal set; }
 		public static float deltaTime { get; internal set; }
-		public static float unscaledDeltaTime { get { return deltaTime; } }
-		public static float unscaledTime { get { return time; } }
-		public static float timeSinceLevelLoad { get { return time; } }
-		public static float realtimeSinceStartup { get { return time; } }
-		public static float fixedDeltaTime { get; set; } = 0.02f;
-		public static float timeScale { get; set; } = 1f;
 		public static int frameCount { get; internal set; }
 	}
 
-	public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
+	public enum TouchPhase { Began, Moved, Stationary, Ended }
 
 	public struct Touch
 	{
-		public int fingerId { get; set; }
 		public Vector2 position { get; set; }
-		public Vector2 deltaPosition { get; set; }
-		public float deltaTime { get; set; }
-		public int tapCount { get; set; }
 		public TouchPhase phase { get; set; }
 	}
 
-	public enum KeyCode { None = 0, Backspace = 8, Tab = 9, Return = 13, Escape = 27, Space = 32, Mouse0 = 323, Mouse1 = 324, Mouse2 = 325 }
+	public enum KeyCode { Escape = 27 }
 
 	public static class Input
 	{
 		public static Vector3 mousePosition { get { return StandIn.MousePosition; } }
 		public static bool simulateMouseWithTouches { get; set; } = true;
-		public static bool multiTouchEnabled { get; set; } = true;
-		public static bool GetMouseButton (int button) { return StandIn.mouse[button]; }
 		public static bool GetMouseButtonDown (int button) { return StandIn.mouse[button] && !StandIn.mouseBefore[button]; }
 		public static bool GetMouseButtonUp (int button) { return !StandIn.mouse[button] && StandIn.mouseBefore[button]; }
-		public static bool GetKey (KeyCode key) { return StandIn.keys.Contains (key); }
 		public static bool GetKeyDown (KeyCode key) { return StandIn.keys.Contains (key) && !StandIn.keysBefore.Contains (key); }
-		public static bool GetKeyUp (KeyCode key) { return !StandIn.keys.Contains (key) && StandIn.keysBefore.Contains (key); }
 		public static int touchCount { get { return StandIn.Touches.Length; } }
 		public static Touch[] touches { get { return StandIn.Touches.ToArray (); } }
 		public static Touch GetTouch (int index) { return StandIn.Touches[index]; }
@@ -62,15 +47,14 @@ namespace UnityEngine
 		public static int sleepTimeout { get; set; } = SleepTimeout.SystemSetting;
 	}
 
-	public enum DeviceType { Unknown, Handheld, Console, Desktop }
+	public enum DeviceType { Unknown, Handheld, Desktop = 3 }
 
 	public static class SystemInfo
 	{
 		public static DeviceType deviceType { get { return StandIn.DeviceType; } }
-		public static string deviceUniqueIdentifier { get { return Environment.MachineName; } }
 	}
 
-	public enum RuntimePlatform { OSXEditor = 0, OSXPlayer = 1, WindowsPlayer = 2, WindowsEditor = 7, IPhonePlayer = 8, Android = 11, LinuxPlayer = 13, LinuxEditor = 16 }
+	public enum RuntimePlatform { Android = 11, LinuxPlayer = 13 }
 
 	public enum SystemLanguage
 	{
@@ -87,7 +71,6 @@ namespace UnityEngine
 			get { return StandIn.DeviceType == DeviceType.Handheld ? RuntimePlatform.Android : RuntimePlatform.LinuxPlayer; }
 		}
 		public static bool isEditor { get { return false; } }
-		public static bool isMobilePlatform { get { return platform == RuntimePlatform.Android; } }
 		public static SystemLanguage systemLanguage { get { return StandIn.SystemLanguage; } }
 		public static string persistentDataPath
 		{
@@ -97,14 +80,9 @@ namespace UnityEngine
 				return StandIn.PersistentDataPath;
 			}
 		}
-		public static string dataPath { get { return AppContext.BaseDirectory; } }
-		public static string streamingAssetsPath { get { return System.IO.Path.Combine (AppContext.BaseDirectory, "StreamingAssets"); } }
-		public static int targetFrameRate { get; set; } = -1;
 		public static void OpenURL (string url) { StandIn.OpenedUrls.Add (url); }
 		public static void Quit () { StandIn.QuitCalled = true; }
-		public static void LoadLevel (string name) { SceneManagement.SceneManager.LoadScene (name); }
 		public static void LoadLevel (int index) { SceneManagement.SceneManager.LoadScene (index); }
 		public static int loadedLevel { get { return SceneManagement.SceneManager.GetActiveScene ().buildIndex; } }
-		public static string loadedLevelName { get { return SceneManagement.SceneManager.GetActiveScene ().name; } }
 	}
 }

@@ -30,15 +30,7 @@ namespace UnityEngine
 			colors = new Dictionary<string, Color>(source.colors);
 		}
 
-		public Color color { get { return GetColor("_Color"); } set { SetColor("_Color", value); } }
-
 		public void SetColor(string name, Color value) { colors[name] = value; }
-
-		public Color GetColor(string name)
-		{
-			Color c;
-			return colors.TryGetValue(name, out c) ? c : default(Color);
-		}
 	}
 
 	public class Sprite : Object { }
@@ -48,7 +40,6 @@ namespace UnityEngine
 		Material instance;
 
 		public Material sharedMaterial { get; set; }
-		public int sortingOrder { get; set; }
 
 		// The first read makes the renderer's own copy of its shared material, as Unity does.
 		public Material material
@@ -68,6 +59,5 @@ namespace UnityEngine
 	public class SpriteRenderer : Renderer
 	{
 		public Sprite sprite { get; set; }
-		public Color color { get; set; } = Color.white;
 	}
 }

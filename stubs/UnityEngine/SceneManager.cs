@@ -6,14 +6,12 @@ using System.Linq;
 
 namespace UnityEngine.SceneManagement
 {
-	public enum LoadSceneMode { Single, Additive }
+	public enum LoadSceneMode { Single }
 
 	public struct Scene
 	{
 		public string name { get; internal set; }
 		public int buildIndex { get; internal set; }
-		public bool IsValid () { return name != null; }
-		public bool isLoaded { get { return name != null; } }
 	}
 
 	public static class SceneManager
@@ -29,7 +27,6 @@ namespace UnityEngine.SceneManagement
 		}
 
 		public static Scene GetActiveScene () { return active; }
-		public static int sceneCountInBuildSettings { get { return StandIn.BuildScenes.Count; } }
 
 		public static void LoadScene (int sceneBuildIndex) { LoadScene (StandIn.BuildScenes[sceneBuildIndex]); }
 		public static void LoadScene (string sceneName)
@@ -39,7 +36,6 @@ namespace UnityEngine.SceneManagement
 			else
 				Load (sceneName);
 		}
-		public static void LoadScene (string sceneName, LoadSceneMode mode) { LoadScene (sceneName); }
 
 		internal static void Load (string sceneName)
 		{

@@ -5,7 +5,7 @@ using System.IO;
 
 namespace UnityEngine
 {
-	public enum TextureFormat { Alpha8 = 1, RGB24 = 3, RGBA32 = 4, ARGB32 = 5, DXT1 = 10, DXT5 = 12 }
+	public enum TextureFormat { RGB24 = 3, RGBA32 = 4, DXT1 = 10 }
 
 	public class Texture : Object
 	{
@@ -40,12 +40,6 @@ namespace UnityEngine
 		{
 			format = textureFormat;
 			Allocate(width, height);
-		}
-
-		// Out of range coordinates wrap, as Unity's default wrap mode (Repeat) does.
-		public Color GetPixel(int x, int y)
-		{
-			return pixels[((y % height) + height) % height * width + ((x % width) + width) % width];
 		}
 
 		public void SetPixel(int x, int y, Color color)

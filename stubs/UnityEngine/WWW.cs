@@ -3,7 +3,6 @@
 using System;
 using System.IO;
 using System.Net.Http;
-using System.Text;
 using System.Threading.Tasks;
 
 namespace UnityEngine
@@ -18,17 +17,6 @@ namespace UnityEngine
 		public byte[] bytes { get; private set; } = new byte[0];
 		public bool isDone { get { return task == null || task.IsCompleted; } }
 		public override bool keepWaiting { get { return !isDone; } }
-		public string text { get { return Encoding.UTF8.GetString(bytes); } }
-
-		public Texture2D texture
-		{
-			get
-			{
-				var tex = new Texture2D(2, 2);
-				tex.LoadImage(bytes);
-				return tex;
-			}
-		}
 
 		public WWW(string url)
 		{

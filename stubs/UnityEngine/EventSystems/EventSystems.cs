@@ -1,12 +1,7 @@
 // Stand-in for UnityEngine.EventSystems: the pointer handler interfaces and their event data.
 namespace UnityEngine.EventSystems
 {
-	public class EventSystem : MonoBehaviour { }
-
-	public class PointerEventData
-	{
-		public PointerEventData(EventSystem eventSystem) { }
-	}
+	public class PointerEventData { }
 
 	public interface IEventSystemHandler { }
 	public interface IPointerEnterHandler : IEventSystemHandler { void OnPointerEnter(PointerEventData eventData); }

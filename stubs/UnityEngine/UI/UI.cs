@@ -1,10 +1,7 @@
 // Stand-in for UnityEngine.UI: the graphics the game sets (Text, RawImage); nothing is drawn.
 namespace UnityEngine.UI
 {
-	public abstract class Graphic : MonoBehaviour
-	{
-		public Color color { get; set; } = Color.white;
-	}
+	public abstract class Graphic : MonoBehaviour { }
 
 	public class Text : Graphic
 	{
