@@ -249,12 +249,7 @@ public class UIDragDropItem : MonoBehaviour
 	// Switches its input off (through its UIButton if it has one) and moves under the drag root.
 	protected virtual void OnDragDropStart ()
 	{
-		UIButton button = GetComponent<UIButton> ();
-		Collider c = GetComponent<Collider> ();
-		if (button != null)
-			button.isEnabled = false;
-		else if (c != null)
-			c.enabled = false;
+		SetInput (false);
 		mParent = transform.parent;
 		Transform root = UIDragDropRoot.root;
 		GameObject found = root == null ? GameObject.Find ("Drag and Drop Root") : null;
@@ -274,12 +269,7 @@ public class UIDragDropItem : MonoBehaviour
 	// Returns to the parent it had, input on again.
 	protected virtual void OnDragDropRelease (GameObject surface)
 	{
-		UIButton button = GetComponent<UIButton> ();
-		Collider c = GetComponent<Collider> ();
-		if (button != null)
-			button.isEnabled = true;
-		else if (c != null)
-			c.enabled = true;
+		SetInput (true);
 		if (cloneOnDrag)
 		{
 			NGUITools.Destroy (gameObject);
@@ -288,6 +278,16 @@ public class UIDragDropItem : MonoBehaviour
 		transform.parent = mParent;
 		NGUITools.MarkParentAsChanged (gameObject);
 		Reposition (mParent);
+	}
+
+	void SetInput (bool on)
+	{
+		UIButton button = GetComponent<UIButton> ();
+		Collider c = GetComponent<Collider> ();
+		if (button != null)
+			button.isEnabled = on;
+		else if (c != null)
+			c.enabled = on;
 	}
 
 	static void Reposition (Transform t)

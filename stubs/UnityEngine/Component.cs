@@ -58,7 +58,7 @@ namespace UnityEngine
 			}
 			var c = new Coroutine (this, routine);
 			coroutines.Add (c);
-			c.Resume (StandIn.Phase.Update);
+			c.Resume ();
 			return c;
 		}
 		public void StopAllCoroutines ()
@@ -76,9 +76,6 @@ namespace UnityEngine
 		internal readonly float seconds;
 		public WaitForSeconds (float seconds) { this.seconds = seconds; }
 	}
-
-	public sealed class WaitForEndOfFrame : YieldInstruction { }
-	public sealed class WaitForFixedUpdate : YieldInstruction { }
 
 	public abstract class CustomYieldInstruction : IEnumerator
 	{
@@ -109,22 +106,20 @@ namespace UnityEngine
 		bool begun;
 		int yieldedFrame;
 
-		bool Waiting (StandIn.Phase phase)
+		bool Waiting ()
 		{
 			switch (waitFor)
 			{
-				case WaitForSeconds _: return Time.time < resumeAt || phase != StandIn.Phase.Update || Time.frameCount <= yieldedFrame;
-				case WaitForEndOfFrame _: return phase != StandIn.Phase.EndOfFrame;
-				case WaitForFixedUpdate _: return phase != StandIn.Phase.Fixed;
+				case WaitForSeconds _: return Time.time < resumeAt || Time.frameCount <= yieldedFrame;
 				case Coroutine c: return !c.done;
 				case CustomYieldInstruction y: return y.keepWaiting;
-				default: return phase != StandIn.Phase.Update || Time.frameCount <= yieldedFrame;
+				default: return Time.frameCount <= yieldedFrame;
 			}
 		}
 
-		internal void Resume (StandIn.Phase phase)
+		internal void Resume ()
 		{
-			if (done || owner.destroyed || (begun && Waiting (phase)))
+			if (done || owner.destroyed || (begun && Waiting ()))
 				return;
 			begun = true;
 			waitFor = null;

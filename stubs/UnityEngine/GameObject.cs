@@ -15,8 +15,7 @@ namespace UnityEngine
 		readonly Transform trans;
 
 		public GameObject () : this ("New Game Object") { }
-		public GameObject (string name) : this (name, true) { }
-		internal GameObject (string name, bool register)
+		public GameObject (string name)
 		{
 			this.name = name;
 			trans = new Transform { gameObject = this };

@@ -54,7 +54,7 @@ namespace UnityEngine
 		{
 			GameObject source = original as GameObject ?? (original as Component)?.gameObject;
 			if (source == null)
-				return original is ICloneable c ? (Object)c.Clone () : original;
+				return original;
 			var map = new Dictionary<object, object> ();
 			GameObject copy = Engine.CopyHierarchy (source, map);
 			foreach (var pair in map.Where (p => p.Key is Component && !(p.Key is Transform)).ToList ())
@@ -200,7 +200,7 @@ namespace UnityEngine
 
 		internal static GameObject CopyHierarchy (GameObject source, Dictionary<object, object> map)
 		{
-			var copy = new GameObject (source.name, false);
+			var copy = new GameObject (source.name);
 			map[source] = copy;
 			map[source.transform] = copy.transform;
 			copy.tag = source.tag;
@@ -242,12 +242,12 @@ namespace UnityEngine
 				{
 					if (!standIn && ((!f.IsPublic && f.GetCustomAttribute<SerializeField> () == null) || f.IsNotSerialized || f.IsInitOnly))
 						continue;
-					f.SetValue (to, CopyValue (f.GetValue (from), map, standIn));
+					f.SetValue (to, CopyValue (f.GetValue (from), map));
 				}
 			}
 		}
 
-		static object CopyValue (object value, Dictionary<object, object> map, bool standIn)
+		static object CopyValue (object value, Dictionary<object, object> map)
 		{
 			if (value == null || value is string || value.GetType ().IsPrimitive || value.GetType ().IsEnum)
 				return value;
@@ -265,7 +265,7 @@ namespace UnityEngine
 			{
 				Array copy = Array.CreateInstance (array.GetType ().GetElementType (), array.Length);
 				for (int i = 0; i < array.Length; i++)
-					copy.SetValue (CopyValue (array.GetValue (i), map, standIn), i);
+					copy.SetValue (CopyValue (array.GetValue (i), map), i);
 				return copy;
 			}
 			Type type = value.GetType ();
@@ -273,7 +273,7 @@ namespace UnityEngine
 			{
 				IList copy = (IList)Activator.CreateInstance (type);
 				foreach (object item in list)
-					copy.Add (CopyValue (item, map, standIn));
+					copy.Add (CopyValue (item, map));
 				return copy;
 			}
 			if (type.IsValueType || type.IsDefined (typeof (SerializableAttribute), false))
@@ -284,7 +284,7 @@ namespace UnityEngine
 				if (!type.IsValueType)
 					map[value] = copy;
 				foreach (FieldInfo f in type.GetFields (BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic))
-					f.SetValue (copy, CopyValue (f.GetValue (value), map, standIn));
+					f.SetValue (copy, CopyValue (f.GetValue (value), map));
 				return copy;
 			}
 			return value;

@@ -10,8 +10,6 @@ namespace UnityEngine
 {
 	public static class StandIn
 	{
-		internal enum Phase { Fixed, Update, EndOfFrame }
-
 		static readonly List<(Object obj, float at)> destroyQueue = new List<(Object, float)> ();
 		internal static bool inFrame;
 		internal static string pendingScene;
@@ -85,7 +83,6 @@ namespace UnityEngine
 			try
 			{
 				ForEach (b => Engine.Call (b, "FixedUpdate"));
-				Resume (Phase.Fixed);
 				ForEach (b =>
 				{
 					if (!b.started)
@@ -95,9 +92,8 @@ namespace UnityEngine
 					}
 				});
 				ForEach (b => { if (b.started) Engine.Call (b, "Update"); });
-				Resume (Phase.Update);
+				Resume ();
 				ForEach (b => { if (b.started) Engine.Call (b, "LateUpdate"); });
-				Resume (Phase.EndOfFrame);
 				foreach (var item in destroyQueue.Where (d => d.at <= Time.time).ToList ())
 				{
 					destroyQueue.Remove (item);
@@ -135,13 +131,13 @@ namespace UnityEngine
 						call (b);
 		}
 
-		static void Resume (Phase phase)
+		static void Resume ()
 		{
 			foreach (GameObject go in Engine.objects.ToArray ())
 				foreach (Component c in go.components.ToArray ())
 					if (c is MonoBehaviour b && b.coroutines.Count > 0 && go.activeInHierarchy)
 						foreach (Coroutine routine in b.coroutines.ToArray ())
-							routine.Resume (phase);
+							routine.Resume ();
 		}
 	}
 }
