@@ -60,7 +60,7 @@ public class GalleryScene
 		s.label = m.LabelEmptyGallery = SceneHost.Make<UILabel> ("LabelEmptyGallery", root).gameObject;
 		s.back = m.backAndroid = SceneHost.Button ("BackButton", root, new Vector3 (-300, 550), typeof (BackAndroid));
 		s.back.GetComponent<BackAndroid> ().goPrevPhaseManager = go;
-		s.back.GetComponent<BackAndroid> ().ParentLeveleName = "Scene_0_Menu";
+		s.back.GetComponent<BackAndroid> ().ParentLeveleName = "scene_0_Menu";
 		s.share = m.buttonShare = Action (root, m, "SharePhoto", -240);
 		s.wallpaper = m.buttonSetAsWallpaper = Action (root, m, "SetAsWallpaper", -80);
 		s.save = m.buttonSaveAsPhoto = Action (root, m, "SaveAsPhoto", 80);

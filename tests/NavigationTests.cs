@@ -160,11 +160,13 @@ public class NavigationTests : EngineTest
 		AndroidDevice.Calls.Clear ();
 		yes.bMessageToManager = false;
 		Click (yes);
-		Assert.Equal (("scene_0_Menu", false), (Scene, Called ("showInterstitial")));
+		Assert.Equal ((0, "Scene_0_Menu", false), (SceneManager.GetActiveScene ().buildIndex, Scene, Called ("showInterstitial")));
 		yes = Button<BackAndroid> ("ButtonYes", b => b.ParentLeveleName = "scene_3_Cake", Load ("scene_4_Filling", DeviceType.Handheld));
 		var after = LoadsAfterInterstitial ();
 		Click (yes);
 		Assert.Equal (("scene_3_Cake", true), (Scene, after[0]));
+		Click (Button<BackAndroid> ("ButtonYes", b => b.ParentLeveleName = "scene_9_Nowhere", Load ("scene_4_Filling", DeviceType.Handheld)));
+		Assert.Equal (("scene_4_Filling", true), (Scene, StandIn.Errors.Exists (e => e.Contains ("scene_9_Nowhere"))));
 	}
 
 	[Fact]

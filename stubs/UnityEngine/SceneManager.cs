@@ -1,6 +1,7 @@
-// Stand-in for UnityEngine.SceneManagement: loading a scene by name or build index makes it the
-// active scene, destroys the root objects that DontDestroyOnLoad did not keep and raises
-// sceneLoaded, where the host builds what the scene holds.
+// Stand-in for UnityEngine.SceneManagement: loading a scene of the build list by name (in any
+// case) or build index makes it the active scene, destroys the root objects that DontDestroyOnLoad
+// did not keep and raises sceneLoaded, where the host builds what the scene holds. A name that the
+// build list does not hold logs an error and loads nothing.
 using System;
 using System.Linq;
 
@@ -31,6 +32,13 @@ namespace UnityEngine.SceneManagement
 		public static void LoadScene (int sceneBuildIndex) { LoadScene (StandIn.BuildScenes[sceneBuildIndex]); }
 		public static void LoadScene (string sceneName)
 		{
+			int index = StandIn.BuildScenes.FindIndex (s => string.Equals (s, sceneName, StringComparison.OrdinalIgnoreCase));
+			if (index < 0)
+			{
+				Debug.LogError ("Scene '" + sceneName + "' couldn't be loaded because it has not been added to the build settings");
+				return;
+			}
+			sceneName = StandIn.BuildScenes[index];
 			if (StandIn.inFrame)
 				StandIn.pendingScene = sceneName;
 			else
