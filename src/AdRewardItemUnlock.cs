@@ -20,7 +20,10 @@ public class AdRewardItemUnlock : MonoBehaviour
 		if (goItem == null)
 			return;
 		bAsked = true;
-		GameObject.FindGameObjectWithTag("cc_ads_manager").GetComponent<CCAdsManager>().LoadAdReward();
+		CCAdsManager adsManager = GameObject.FindGameObjectWithTag("cc_ads_manager").GetComponent<CCAdsManager>();
+		adsManager.onVideoAdSucceeded = new CCAdsManager.OnVideoAdSucceeded(VideoAdSucceeded);
+		adsManager.onVideoAdFailed = new CCAdsManager.OnVideoAdFailed(VideoAdFailed);
+		adsManager.LoadAdReward();
 	}
 
 	public void VideoAdSucceeded(string param)

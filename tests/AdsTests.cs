@@ -31,7 +31,7 @@ public class AdsTests : EngineTest
 		ads.LoadAdReward ();
 		AndroidDevice.VideoAdFails = true;
 		ads.LoadAdReward ();
-		AndroidDevice.Send ("CrossPromoEnded", "");
+		AndroidDevice.Send ("CrossPromoEnded", "", "CCAdsManager");
 		Assert.Equal (("ended", "watched", "failed", true), (ended, video, failed, promo));
 		Assert.Equal (false, AndroidDevice.Calls.First (c => c.Method == "showVideoAd").Args[1]);
 	}
@@ -39,7 +39,7 @@ public class AdsTests : EngineTest
 	[Fact]
 	public void NothingIsShownBeforeInitAndAFailedInitCallsTheFailureHandler ()
 	{
-		GameObject go = SceneHost.Make ("Ads", null, typeof (CCAdsManager));
+		GameObject go = SceneHost.Make ("CCAdsManager", null, typeof (CCAdsManager));
 		CCAdsManager ads = go.GetComponent<CCAdsManager> ();
 		bool ended = false, complete = false;
 		string error = null;
@@ -53,7 +53,7 @@ public class AdsTests : EngineTest
 
 		ads.Init ();
 		Assert.True (complete && ads.Initialized);
-		AndroidDevice.Send ("AdsInitFailed", "no network");
+		AndroidDevice.Send ("AdsInitFailed", "no network", "CCAdsManager");
 		Assert.Equal ("no network", error);
 		Assert.False (ads.Initialized);
 	}

@@ -60,7 +60,7 @@ public class NavigationTests : EngineTest
 	public void NoInterstitialAndNoSceneChangeBeforeTheAdsAreInitialized ()
 	{
 		Load ("scene_3_Cake", DeviceType.Handheld);
-		AndroidDevice.Send ("AdsInitFailed", "no network");
+		AndroidDevice.Send ("AdsInitFailed", "no network", "CCAdsManager");
 		Click (Button<ButtonPrev> ("ButtonPrev", b => b.ParentLeveleName = "scene_1_Shop"));
 		Click (Button<BackAndroid> ("ButtonYes", b => b.ParentLeveleName = "scene_1_Shop"));
 		Assert.Equal (("scene_3_Cake", false), (Scene, Called ("showInterstitial")));

@@ -1,7 +1,10 @@
 // Stand-in only: the Android device behind AndroidJavaClass and AndroidJavaObject (UnityPlayer's
 // activity, the ads bridge, Toast, Intent, Uri, File, MediaStore, BitmapFactory, MobileAds). It
 // records every call in Calls, answers it, and sends the Java side's answers back as
-// UnitySendMessage does: to every active object, DontRequireReceiver.
+// UnitySendMessage does, DontRequireReceiver. The ads bridge's answers go to the one object named
+// CCAdsManager, the ads manager that hands them on through its delegates. The billing answers go
+// to every active object: the game's code names no object that receives them, and the purchase
+// button that asked (PurchaseScript) is whichever dialog's button is open in the scene.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -20,7 +23,7 @@ namespace UnityEngine
 			public override string ToString () { return ClassName + "." + Method + "(" + string.Join (", ", Args) + ")"; }
 		}
 
-		const string Activity = "com.unity3d.player.UnityPlayerActivity", Ads = "com.rentefen.unity.AppAdsManager";
+		const string Activity = "com.unity3d.player.UnityPlayerActivity", Ads = "com.rentefen.unity.AppAdsManager", AdsManager = "CCAdsManager";
 
 		public static readonly List<JavaCall> Calls = new List<JavaCall> ();
 		/// <summary>Images kept by MediaStore's insertImage, by the content: address it answered.</summary>
@@ -61,12 +64,12 @@ namespace UnityEngine
 			return (T)Convert.ChangeType (answer, typeof (T), CultureInfo.InvariantCulture);
 		}
 
-		/// <summary>UnitySendMessage: the answer goes to every active object.</summary>
-		public static void Send (string method, string arg)
+		/// <summary>UnitySendMessage: the answer goes to the active objects of that name, or to every active object.</summary>
+		public static void Send (string method, string arg, string objectName = null)
 		{
-			Record ("com.unity3d.player.UnityPlayer", null, "UnitySendMessage", new object[] { method, arg });
+			Record ("com.unity3d.player.UnityPlayer", null, "UnitySendMessage", new object[] { objectName, method, arg });
 			foreach (GameObject go in Object.FindObjectsOfType<GameObject> ())
-				if (go && go.activeInHierarchy)
+				if (go && go.activeInHierarchy && (objectName == null || go.name == objectName))
 					go.SendMessage (method, arg, SendMessageOptions.DontRequireReceiver);
 		}
 
@@ -88,10 +91,10 @@ namespace UnityEngine
 				NextPurchaseSucceeds = false;
 				Send (paid ? "PurchaseComplete" : "PurchaseFailed", Convert.ToString (args[0]));
 				return null;
-			case Ads + ".initAds": Send ("AdsInitComplete", ""); return null;
-			case Ads + ".showInterstitial": Send ("InterstitialEnded", ""); return null;
+			case Ads + ".initAds": Send ("AdsInitComplete", "", AdsManager); return null;
+			case Ads + ".showInterstitial": Send ("InterstitialEnded", "", AdsManager); return null;
 			case Ads + ".isVideoAdAvailable": return VideoAdAvailable;
-			case Ads + ".showVideoAd": Send (VideoAdFails ? "VideoAdFailed" : "VideoAdSucceeded", ""); return null;
+			case Ads + ".showVideoAd": Send (VideoAdFails ? "VideoAdFailed" : "VideoAdSucceeded", "", AdsManager); return null;
 			case Ads + ".getAdmobBannerUnitId": return AdmobBannerUnitId;
 			case Ads + ".getFacebookBannerUnitId": return FacebookBannerUnitId;
 			case "android.widget.Toast.LENGTH_SHORT": return 0;
