@@ -78,7 +78,8 @@ public class BakingScene
 		m.labelNotBacked = Hidden (SceneHost.Make<UILabel> ("LabelNotBaked", root).gameObject);
 		m.labelPerfect = Hidden (SceneHost.Make<UILabel> ("LabelPerfect", root).gameObject);
 		m.labelBurned = Hidden (SceneHost.Make<UILabel> ("LabelBurned", root).gameObject);
-		SceneHost.Tween<TweenAlpha> (m.labelBurned).from = 0;
+		TweenAlpha burned = SceneHost.Tween<TweenAlpha> (m.labelBurned);
+		(burned.from, burned.enabled) = (0, true);
 		s.next = m.goNext = Hidden (SceneHost.Button ("Next", root, new Vector3 (250, -550), typeof (ButtonNext)));
 		m.bannerItemView = Hidden (SceneHost.Make ("BannerView", root));
 		root.gameObject.SetActive (true);

@@ -118,6 +118,8 @@ public class BakingTests : EngineTest
 		Assert.True (Shown ("OnOff/ButtonOff") && Shown ("LabelBurned"));
 		Assert.False (Shown ("OvenLight") || Shown ("BakingManager/BakingSound"));
 		Assert.Equal ("muffin_spalony", Cake (2).spriteName);
+		StandIn.Run (1);
+		Assert.Equal (1, s.manager.labelBurned.GetComponent<UILabel> ().alpha, 2);
 		StandIn.Step ();
 		Assert.Equal (0, s.Reading);
 		Assert.True (s.onOff.GetComponent<BoxCollider> ().enabled);

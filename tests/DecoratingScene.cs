@@ -26,7 +26,11 @@ public class DecoratingScene
 		Transform root = UIRoot ();
 		var s = new DecoratingScene ();
 		s.unlock = UnlockDialog (root);
-		GameObject dialogs = Dialogs (root, s.unlock), go = Box ("DecoratingManager", root, 0, 50, 300, 200, 10);
+		GameObject exit = Make ("ExitDialog", root);
+		Button ("ButtonYes", exit.transform, new Vector3 (-100, 0), typeof (DialogButtonYes));
+		Button ("ButtonNo", exit.transform, new Vector3 (100, 0), typeof (DialogButtonNo)).GetComponent<DialogButtonNo> ().exitDialog = exit;
+		exit.SetActive (false);
+		GameObject dialogs = Dialogs (root, s.unlock, exit), go = Box ("DecoratingManager", root, 0, 50, 300, 200, 10);
 		go.SetActive (false);
 		DecoratingManager m = s.m = go.AddComponent<DecoratingManager> ();
 		Make ("GeneratedItems", go.transform);
@@ -72,7 +76,8 @@ public class DecoratingScene
 		m.goPrev = Button ("Prev", root, new Vector3 (-250, 0), typeof (ButtonPrev));
 		ButtonPrev prev = m.goPrev.GetComponent<ButtonPrev> ();
 		(prev.bMessageToManager, prev.goPrevPhaseManager) = (true, go);
-		m.backToMenu = Make ("Menu", root, typeof (BackToMenu));
+		m.backToMenu = Button ("BackButton", root, new Vector3 (-250, 550), typeof (BackToMenu));
+		(m.backToMenu.GetComponent<BackToMenu> ().exitDialog, m.backToMenu.GetComponent<BackToMenu> ().dialogsManager) = (exit, dialogs);
 		m.dialogsManager = dialogs;
 		(m.bannerItemView = Make ("BannerView", root)).SetActive (false);
 		m.dragAndDropRoot = root.Find ("Camera/Drag and Drop Root").gameObject;

@@ -111,6 +111,16 @@ public class DecoratingTests : EngineTest
 		Assert.True (m.Container_Stage2.activeSelf && placed.GetComponent<BoxCollider> ().enabled);
 		UICamera.Click (m.goPrev);
 		Assert.True (m.Container_Stage1.activeSelf && !m.CupcakeObject.activeSelf);
+
+		Choose ();
+		UICamera.Click (m.goNext);
+		GameObject exit = m.backToMenu.GetComponent<BackToMenu> ().exitDialog;
+		UICamera.Click (m.backToMenu);
+		Assert.True (exit.activeSelf);
+		UICamera.Click (exit.transform.Find ("ButtonYes").gameObject);
+		StandIn.Step ();
+		Assert.Contains (AndroidDevice.Calls, c => c.Method == "finalSceneSendAnalytics" && (string)c.Args[0] == "BtnBackToMenu");
+		Assert.Equal ("Scene_0_Menu", SceneManager.GetActiveScene ().name);
 	}
 
 	[Theory]

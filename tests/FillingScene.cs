@@ -41,7 +41,8 @@ public static class FillingScene
 		show.dialogsManager = m.dialogsManager;
 		show.itemType = PurchaseItems.buy_shape;
 		SceneHost.Sprite ("Sprite", item.transform, "");
-		m.unlockDialog.transform.Find ("BuyButton").GetComponent<PurchaseScript> ().gridItemsToUnlock = new[] { grid.gameObject };
+		foreach (PurchaseScript buy in m.unlockDialog.GetComponentsInChildren<PurchaseScript> (true))
+			buy.gridItemsToUnlock = new[] { grid.gameObject };
 		m.goButtonLeft = Arrow (root, shelf, -1);
 		m.goButtonRight = Arrow (root, shelf, 1);
 
