@@ -40,6 +40,18 @@ public class UnlockTests : EngineTest
 	}
 
 	[Fact]
+	public void OnARussianDeviceTheDialogOpensAgainWithTheBitmapFontOnItsLabels ()
+	{
+		StandIn.SystemLanguage = SystemLanguage.Russian;
+		shop = UnlockScene.Open ();
+		for (int i = 0; i < 3; i++)
+			Click (7);
+		Assert.True (shop.unlockDialog.activeSelf);
+		Assert.Equal ("nk15font", Dialog ("LabelAdReward").GetComponent<UILabel> ().font.name);
+		Assert.DoesNotContain (StandIn.Errors, e => e.Contains ("Exception"));
+	}
+
+	[Fact]
 	public void ASecondClickClosesTheDialogAndAnUnlockedItemOpensNothing ()
 	{
 		shop = UnlockScene.Open ();

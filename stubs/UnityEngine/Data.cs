@@ -1,5 +1,6 @@
 // Stand-in for the engine's data services: PlayerPrefs (kept in a file under the persistent data
-// folder), Resources.Load (files of src/Resources copied to the output), TextAsset, JsonUtility
+// folder), Resources.Load (files of src/Resources copied to the output; a placeholder prefab loads
+// as its component, a font as a Font), TextAsset, JsonUtility
 // (public and [SerializeField] fields of [Serializable] types), Debug and SerializeField.
 using System;
 using System.Collections.Generic;
@@ -74,7 +75,19 @@ namespace UnityEngine
 			tex.name = Path.GetFileName (path);
 			return tex;
 		}
-		public static T Load<T> (string path) where T : Object { return Load (path) as T; }
+		/// <summary>As Load; a placeholder loads as a Font, or as a component on an object that no scene holds.</summary>
+		public static T Load<T> (string path) where T : Object
+		{
+			if (FindFile (path) == null)
+				return null;
+			if (typeof (T) == typeof (Font))
+				return new Font { name = Path.GetFileName (path) } as T;
+			if (!typeof (Component).IsAssignableFrom (typeof (T)))
+				return Load (path) as T;
+			var go = new GameObject (Path.GetFileName (path));
+			Engine.objects.Remove (go);
+			return go.AddComponent (typeof (T)) as T;
+		}
 	}
 
 	public static class JsonUtility
