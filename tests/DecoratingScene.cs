@@ -77,7 +77,8 @@ public class DecoratingScene
 		ButtonPrev prev = m.goPrev.GetComponent<ButtonPrev> ();
 		(prev.bMessageToManager, prev.goPrevPhaseManager) = (true, go);
 		m.backToMenu = Button ("BackButton", root, new Vector3 (-250, 550), typeof (BackToMenu));
-		(m.backToMenu.GetComponent<BackToMenu> ().exitDialog, m.backToMenu.GetComponent<BackToMenu> ().dialogsManager) = (exit, dialogs);
+		BackToMenu back = m.backToMenu.GetComponent<BackToMenu> ();
+		(back.exitDialog, back.dialogsManager) = (exit, dialogs);
 		m.dialogsManager = dialogs;
 		(m.bannerItemView = Make ("BannerView", root)).SetActive (false);
 		m.dragAndDropRoot = root.Find ("Camera/Drag and Drop Root").gameObject;

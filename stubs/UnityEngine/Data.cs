@@ -78,12 +78,12 @@ namespace UnityEngine
 		/// <summary>As Load; a placeholder loads as a Font, or as a component on an object that no scene holds.</summary>
 		public static T Load<T> (string path) where T : Object
 		{
+			if (typeof (T) != typeof (Font) && !typeof (Component).IsAssignableFrom (typeof (T)))
+				return Load (path) as T;
 			if (FindFile (path) == null)
 				return null;
 			if (typeof (T) == typeof (Font))
 				return new Font { name = Path.GetFileName (path) } as T;
-			if (!typeof (Component).IsAssignableFrom (typeof (T)))
-				return Load (path) as T;
 			var go = new GameObject (Path.GetFileName (path));
 			Engine.objects.Remove (go);
 			return go.AddComponent (typeof (T)) as T;
