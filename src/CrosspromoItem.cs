@@ -32,7 +32,7 @@ public class CrosspromoItem : MonoBehaviour
 
 	/// <summary>
 	/// Loads the tile image from a cache in persistentDataPath by file name, downloading it and
-	/// saving the raw bytes on the first use.
+	/// saving the raw bytes once a download succeeds.
 	/// </summary>
 	IEnumerator setImage (string url)
 	{
@@ -62,7 +62,9 @@ public class CrosspromoItem : MonoBehaviour
 
 			www.LoadImageIntoTexture (tex);
 
-			File.WriteAllBytes (localName, www.bytes);
+			if (string.IsNullOrEmpty (www.error)) {
+				File.WriteAllBytes (localName, www.bytes);
+			}
 		}
 
 		ButtonImage.texture = tex;

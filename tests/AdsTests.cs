@@ -115,13 +115,11 @@ public class AdsTests : EngineTest
 	}
 
 	[Fact]
-	public void ACrossPromoItemCachesItsImageAndAClickSendsTheEventAndOpensTheAddress ()
+	public void ACrossPromoItemCachesItsImageOnceLoadedAndAClickSendsTheEventAndOpensTheAddress ()
 	{
 		Ads ();
 		string source = Path.Combine (persistent, "source");
 		Directory.CreateDirectory (source);
-		var image = new Texture2D (3, 2);
-		File.WriteAllBytes (Path.Combine (source, "promo.png"), image.EncodeToPNG ());
 		string url = "file://" + Path.Combine (source, "promo.png");
 
 		CrosspromoItem Item ()
@@ -140,6 +138,9 @@ public class AdsTests : EngineTest
 				StandIn.Step ();
 			return item;
 		}
+		Item ();
+		Assert.False (File.Exists (Path.Combine (persistent, "promo.png")));
+		File.WriteAllBytes (Path.Combine (source, "promo.png"), new Texture2D (3, 2).EncodeToPNG ());
 		CrosspromoItem first = Item ();
 		Assert.Equal (3, first.ButtonImage.texture.width);
 		Assert.True (File.Exists (Path.Combine (persistent, "promo.png")));
