@@ -53,13 +53,12 @@ public class EdgeTrigger : MonoBehaviour
 
 			fruitCutting = collOther.gameObject.GetComponentInParent<FruitCutting>();
 
-			cuttingState = CuttingState.GoingTop;
 			Transform gameObjectTopPos = collOther.gameObject.transform.Find("KnifeTopPos");
 
-			// A collider without KnifeTopPos moves the state to GoingTop without starting any
-			// movement, so no end callback advances it.
+			// Only a collider with KnifeTopPos starts a stroke; any other leaves the knife idle.
 			if (gameObjectTopPos)
 			{
+				cuttingState = CuttingState.GoingTop;
 				Transform gameObjectBottomPos = collOther.gameObject.transform.Find("KnifeBottomPos");
 				v3BottomPos = gameObjectBottomPos.position;
 

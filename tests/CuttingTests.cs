@@ -79,13 +79,14 @@ public class CuttingTests : EngineTest
 	}
 
 	[Fact]
-	public void ATriggerDuringAStrokeIsIgnored ()
+	public void ATriggerDuringAStrokeOrWithoutATopIsIgnored ()
 	{
 		Open (FruitsType.fruits_1_apples);
+		s.knife.SendMessage ("OnTriggerEnter2D", SceneHost.Make ("Board", null, typeof (PolygonCollider2D)).GetComponent<Collider2D> ());
 		s.Stroke (0);
 		StandIn.Run (0.1f);
 		s.Touch (0);
-		while (Shows (0))
+		for (int i = 0; Shows (0) && i < 600; i++)
 			StandIn.Step ();
 		StandIn.Step ();
 		s.Touch (1);
