@@ -259,7 +259,7 @@ public class DecoratingDragDropItem : UIDragDropItemCustom
 					isTouched = false;
 				}
 
-			} else if (Input.GetMouseButtonUp (0)) 
+			} else if (Input.GetMouseButtonUp (0) && isTouched) 
 			{
 				onDrop ();
 			}
@@ -305,7 +305,7 @@ public class DecoratingDragDropItem : UIDragDropItemCustom
 				} 
 				else if (touch.phase == TouchPhase.Ended) 
 				{
-					if (!gameObject.transform.parent.name.Contains("Grid Shelf 1")) 
+					if (isTouched && !gameObject.transform.parent.name.Contains("Grid Shelf 1")) 
 					{
 						onDrop ();
 					}

@@ -53,6 +53,7 @@ public class ObjectZoom : MonoBehaviour
                     initialFingersDistance = Vector2.Distance(Input.touches[0].position, Input.touches[1].position);
                     initialScale = this.transform.localScale;
                     initialRotation = this.transform.rotation.eulerAngles.z;
+                    currentRotation = 0;
 
                 }
                 else

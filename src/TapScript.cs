@@ -175,10 +175,6 @@ public class TapScript : MonoBehaviour {
 					activeObject = decoratingManager.getActiveDecorationgObject ();
 					
 					foreach (RaycastHit hit2 in hits) {
-						// Reset for every hit, so wasClicked only reflects whether the last hit in
-						// the array was this item.
-						wasClicked = false;
-						
 						Debug.Log ("TAP! " + hit2.collider.gameObject.name + " " + gameObject.transform.parent.name);
 						
 						// resizeBoxCollider is dereferenced here without the null check used on

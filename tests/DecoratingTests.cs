@@ -213,10 +213,10 @@ public class DecoratingTests : EngineTest
 	}
 
 	[Fact]
-	public void ADoubleTapSelectsAPlacedItemAndATapElsewhereClearsIt ()
+	public void ADoubleTapSelectsAPlacedItemAndATapElsewhereClearsItAndKeepsTheShelf ()
 	{
-		Transform item = Placed (DeviceType.Desktop);
-		UICamera.Click (s.main[2]);
+		Transform item = Placed (DeviceType.Desktop), shelf = Shelf (2, 0).parent;
+		int shelved = shelf.childCount;
 		GameObject frame = item.Find ("Frame").gameObject;
 		void Tap (Vector3 at)
 		{
@@ -229,9 +229,49 @@ public class DecoratingTests : EngineTest
 		Tap (OnMuffin (-80, 0));
 		Assert.False (frame.activeSelf);
 		StandIn.Run (0.5f);
+		Assert.Equal (shelved, shelf.childCount);
+		UICamera.Click (s.main[2]);
 		Tap (item.position);
 		Assert.False (frame.activeSelf);
 		Tap (item.position);
 		Assert.True (frame.activeSelf && item.GetComponent<DecoratingDragDropItem> ().enabled);
+	}
+
+	[Fact]
+	public void ATouchOnTheSelectedItemKeepsItSelectedWhateverLiesBehindIt ()
+	{
+		Transform item = Placed (DeviceType.Handheld);
+		// A second item overlaps it, a little behind, so a ray meets it after the selected one.
+		Decorate (1, 20, 0);
+		Items.GetChild (1).position += new Vector3 (0, 0, 0.1f);
+		StandIn.Run (0.5f);
+		Touch (Began, Px (item.position));
+		Assert.True (item.Find ("Frame").gameObject.activeSelf);
+	}
+
+	[Fact]
+	public void APinchMovesTheCupcakeAloneAndTheNextStartsFromItsOwnAngle ()
+	{
+		Transform item = Placed (DeviceType.Handheld);
+		Touch (Began, Px (item.position));
+		Touch (Moved, Px (OnMuffin (50, 0)));
+		Touch (Ended, Px (OnMuffin (50, 0)));
+		// The item, moved on the muffin, is not touched by a pinch that moves the cupcake from under it
+		// and ends a finger at a time; the next pinch, at another angle, turns nothing at its start.
+		Vector3 at = item.position;
+		Vector2 p = Px (OnMuffin (-60, -80)), d = new Vector2 (30, 30);
+		Touch (Began, p - d, p + d);
+		Touch (Moved, p - d, p + d);
+		Touch (Moved, p - d, p + d);
+		StandIn.Touches = new[] { new Touch { position = p - d, phase = Ended }, new Touch { position = p + d, phase = Stationary } };
+		StandIn.Step ();
+		Touch (Ended, p + d);
+		StandIn.Run (1);
+		Assert.NotEqual (Vector3.zero, m.CupcakeObject.transform.localPosition);
+		Assert.Equal (at, item.position);
+		d = new Vector2 (30, -30);
+		Touch (Began, p - d, p + d);
+		Touch (Moved, p - d, p + d);
+		Assert.Equal (0, m.CupcakeObject.transform.eulerAngles.z, 2);
 	}
 }
