@@ -33,6 +33,7 @@ public class PanelMaskScript : MonoBehaviour, IPointerExitHandler, IPointerEnter
 
     public void Show()
     {
+        gameObject.SetActive(true);
         scheduleShow = true;
     }
 

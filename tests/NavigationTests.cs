@@ -215,7 +215,7 @@ public class NavigationTests : EngineTest
 	}
 
 	[Fact]
-	public void PanelMaskHidesOnAMouseReleaseOutsideItAndShowKeepsItThroughTheNextFrame ()
+	public void PanelMaskHidesOnAMouseReleaseOutsideItAndShowShowsItThroughTheNextFrame ()
 	{
 		Load ("scene_8_LocalGallery");
 		var mask = SceneHost.Make<PanelMaskScript> ("PanelMask", ui);
@@ -227,5 +227,7 @@ public class NavigationTests : EngineTest
 		Assert.True (mask.gameObject.activeSelf);
 		Release ();
 		Assert.False (mask.gameObject.activeSelf);
+		Release (true);
+		Assert.True (mask.gameObject.activeSelf);
 	}
 }
