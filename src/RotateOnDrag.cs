@@ -66,7 +66,8 @@ public class RotateOnDrag : MonoBehaviour {
                     if (bRot)
 					{
 						// Snaps exactly to the limit, notifies the listener, and disables the
-						// script so Update and OnPress stop acting.
+						// script so Update and later presses stop acting; the release still
+						// switches drag and drop back on.
 						transform.eulerAngles = new Vector3(0,0, fRotMax);
 						if (goNotifyRotEnded)
 						{
@@ -83,7 +84,7 @@ public class RotateOnDrag : MonoBehaviour {
 
 	void OnPress (bool isPressed) 
 	{
-        if (!this.enabled)
+        if (!this.enabled && !bIsRotating)
             return;
 
         if (goDragDropManager)

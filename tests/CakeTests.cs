@@ -163,16 +163,18 @@ public class CakeTests : EngineTest
 	class Listener : MonoBehaviour
 	{
 		public GameObject ended;
+		public bool drop;
 		void DragRotationEnded (GameObject go) { ended = go; }
+		void DragAndDropAction (bool bDrop) { drop = bDrop; }
 	}
 
 	[Fact]
-	public void RotateOnDragTurnsToItsLimitThenReportsAndStops ()
+	public void RotateOnDragTurnsToItsLimitThenReportsStopsAndOnReleaseTurnsDragAndDropBackOn ()
 	{
 		Open (1, 0);
 		GameObject lid = SceneHost.Button ("Lid", s.bowl.transform, Vector3.zero, typeof (RotateOnDrag), typeof (Listener));
 		lid.GetComponent<RotateOnDrag> ().bClockwise = false;
-		lid.GetComponent<RotateOnDrag> ().goNotifyRotEnded = lid;
+		lid.GetComponent<RotateOnDrag> ().goNotifyRotEnded = lid.GetComponent<RotateOnDrag> ().goDragDropManager = lid;
 		float[] pointer = { 20, 10, 40, 80 }, turned = { 20, 20, 45, 45 };
 		Point (lid.transform, 0);
 		UICamera.Press (lid, true);
@@ -183,6 +185,8 @@ public class CakeTests : EngineTest
 			Assert.Equal (turned[i], lid.transform.eulerAngles.z, 2);
 			Assert.Equal (i >= 2 ? lid : null, lid.GetComponent<Listener> ().ended);
 		}
+		UICamera.Press (lid, false);
+		Assert.True (lid.GetComponent<Listener> ().drop);
 	}
 
 	[Fact]
