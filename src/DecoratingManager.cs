@@ -447,6 +447,8 @@ public class DecoratingManager : MonoBehaviour
                 CupcakeObject.SetActive(true);
                 dragAndDropRoot.SetActive(true);
                 transform.Find("GeneratedItems").gameObject.SetActive(true);
+                gameObject.transform.Find("Particle").gameObject.SetActive(false);
+                gameObject.transform.Find("FinalStageSound").gameObject.SetActive(false);
                 tweenPanelClipOffset.enabled = true;
                 if (lastBackground != null)
                     loadTexture(spriteBackground, lastBackground, 300, 480);

@@ -52,6 +52,8 @@ public class RotateOnStartDrag : MonoBehaviour
     void OnEnable()
     {
         Debug.Log("---- OnEnable On Start Drag ---");
+        bIsRotating = false;
+        bChecking = false;
         // The half second delay keeps the press that enabled this object from also starting the
         // rotation.
         StartCoroutine(StartOnPressChecking());
