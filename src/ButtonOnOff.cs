@@ -15,7 +15,7 @@ public class ButtonOnOff : MonoBehaviour {
 
 	// Use this for initialization
 	void Start () {
-        UIEventListener.Get(buttonOnOff).onClick += OnButtonCloseClicked;
+        UIEventListener.Get(buttonOnOff).onClick += OnButtonOnOffClicked;
 	}
 	
 	// Update is called once per frame
@@ -24,16 +24,15 @@ public class ButtonOnOff : MonoBehaviour {
 	}
 
     /// <summary>
-    /// The parameter shadows the component's gameObject, so the sound is looked up under the
-    /// clicked button.
+    /// The sound is looked up under the clicked button.
     /// </summary>
-    void OnButtonCloseClicked(GameObject gameObject)
+    void OnButtonOnOffClicked(GameObject goButton)
     {
         spriteOff.SetActive(!spriteOff.activeSelf);
         spriteOn.SetActive(!spriteOn.activeSelf);
         if (spriteOn.activeSelf)
         {
-            GameObject goSound = gameObject.transform.Find("TurnOnSound").gameObject;
+            GameObject goSound = goButton.transform.Find("TurnOnSound").gameObject;
             goSound.SetActive(true);
             goSound.GetComponent<UIPlaySound>().Play();
         }

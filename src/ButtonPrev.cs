@@ -27,7 +27,7 @@ public class ButtonPrev : MonoBehaviour {
 	{
 		if (this.enabled) {
 			if (bMessageToManager) {
-				Debug.Log(("Check where is: " + SceneManager.GetActiveScene().name));
+				Debug.Log("Check where is: " + SceneManager.GetActiveScene().name);
 				// Decorating and Filling step back inside the scene through their manager, after
 				// the ad; other manager scenes message it at once.
 				if (SceneManager.GetActiveScene().name == "scene_6_Decorating" || SceneManager.GetActiveScene().name.Equals("scene_4_Filling")) {

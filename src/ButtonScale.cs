@@ -41,8 +41,8 @@ public class ButtonScale : MonoBehaviour {
 		}
 		else if(SystemInfo.deviceType == DeviceType.Handheld)
 		{
-			Vector2 touch;
-			Vector3 wp = new Vector3(0f, 0f, 0f);
+			Vector2 initialTouchPos;
+			Vector3 initialWorldPos = new Vector3(0f, 0f, 0f);
 
 			foreach (Touch receivedTouch in Input.touches)
 			{
@@ -62,16 +62,16 @@ public class ButtonScale : MonoBehaviour {
 
 							if (hitItem.collider == boxCollider) {
 								Debug.Log("HIT HIT!");
-								touch = Input.touches[0].position;
-								wp = UICamera.currentCamera.ScreenToWorldPoint(new Vector3(touch.x, touch.y, 0f));   
+								initialTouchPos = Input.touches[0].position;
+								initialWorldPos = UICamera.currentCamera.ScreenToWorldPoint(new Vector3(initialTouchPos.x, initialTouchPos.y, 0f));   
 								itemClicked = true;
 
-								initialDst = Vector2.Distance(scaleObject.GetComponent<BoxCollider>().bounds.center, wp);
+								initialDst = Vector2.Distance(scaleObject.GetComponent<BoxCollider>().bounds.center, initialWorldPos);
 
 								break;
 							}
 						}
-						Debug.Log ("CHECK SCALE SCRIPT 1: itemClicked: " + itemClicked + " " + wp + " " + scaleObject.GetComponent<BoxCollider>().bounds.max);
+						Debug.Log ("CHECK SCALE SCRIPT 1: itemClicked: " + itemClicked + " " + initialWorldPos + " " + scaleObject.GetComponent<BoxCollider>().bounds.max);
 						// The baseline scale is retaken on each Began touch that hits anything, so
 						// each gesture scales from the current size rather than compounding.
 						initialScale = scaleObject.transform.localScale;
@@ -114,12 +114,12 @@ public class ButtonScale : MonoBehaviour {
 	}
 
 
-	private void Scale1(GameObject gameObject, float scaleFactor)
+	private void ScaleBy(GameObject goTarget, float scaleFactor)
 	{
-		gameObject.transform.localScale = new Vector3(
-			gameObject.transform.localScale.x * scaleFactor,
-			gameObject.transform.localScale.y * scaleFactor,
-			gameObject.transform.localScale.z * scaleFactor);
+		goTarget.transform.localScale = new Vector3(
+			goTarget.transform.localScale.x * scaleFactor,
+			goTarget.transform.localScale.y * scaleFactor,
+			goTarget.transform.localScale.z * scaleFactor);
 	}
 
 }

@@ -51,10 +51,10 @@ public class CrosspromoItem : MonoBehaviour
 		}
 
 		if (File.Exists (localName)) {
-			WWW ccc = new WWW ("file://" + localName);
+			WWW wwwCached = new WWW ("file://" + localName);
 
-			yield return ccc;
-			ccc.LoadImageIntoTexture (tex);
+			yield return wwwCached;
+			wwwCached.LoadImageIntoTexture (tex);
 		} else {
 			WWW www = new WWW (url);
 

@@ -53,21 +53,21 @@ public class EdgeTrigger : MonoBehaviour
 
 			fruitCutting = collOther.gameObject.GetComponentInParent<FruitCutting>();
 
-			Transform gameObjectTopPos = collOther.gameObject.transform.Find("KnifeTopPos");
+			Transform transTopPos = collOther.gameObject.transform.Find("KnifeTopPos");
 
 			// Only a collider with KnifeTopPos starts a stroke; any other leaves the knife idle.
-			if (gameObjectTopPos)
+			if (transTopPos)
 			{
 				cuttingState = CuttingState.GoingTop;
-				Transform gameObjectBottomPos = collOther.gameObject.transform.Find("KnifeBottomPos");
-				v3BottomPos = gameObjectBottomPos.position;
+				Transform transBottomPos = collOther.gameObject.transform.Find("KnifeBottomPos");
+				v3BottomPos = transBottomPos.position;
 
 					Debug.Log ("jest top pos");
 					// Drag is turned off while the knife moves on its own, so the player cannot
 					// interrupt the stroke.
 					cupcakeDragDropItem.bBringBack = false;
 					cupcakeDragDropItem.enabled = false;
-					bringToPos.BringToPosition (gameObjectTopPos.position, -1);
+					bringToPos.BringToPosition (transTopPos.position, -1);
 
 			}
 		}

@@ -51,7 +51,7 @@ public class EllipticalDrag : MonoBehaviour
 				Debug.Log ("fAngleDiff " + fAngleDiff);
 
 				// Absolute value, so moving back and forth also counts toward the total.
-				fRotationSum += UnityEngine.Mathf.Abs (fAngleDiff);
+				fRotationSum += Mathf.Abs (fAngleDiff);
 				Debug.Log ("fRotationSum " + fRotationSum);
 				// On reaching the total the object is not moved this frame, and the script
 				// disables itself.

@@ -24,8 +24,8 @@ public class ItemButton : MonoBehaviour {
         string sNo = gameObject.name.Substring(4);
         Debug.Log("Button On Click sNo: " + sNo + " "+gameObject.name);
         // Drops one leading zero so "Item07" yields 7; the parse would accept "07" anyway.
-        string sTest = sNo.Substring(0, 1);
-        if (sTest == "0")
+        string sFirstChar = sNo.Substring(0, 1);
+        if (sFirstChar == "0")
         {
             sNo = sNo.Substring(1);
         }

@@ -62,19 +62,19 @@ public class ListItemClick : MonoBehaviour {
 		}
 	}
 
-	void OnButtonClicked(GameObject gameObject)
+	void OnButtonClicked(GameObject goClicked)
 	{
 		backAndroid.GetComponent<BackAndroid>().bMessageToManager = true;
 		GameObject tempVerticalGrid = verticalList.transform.Find("Grid Shelf 1").gameObject;
 		GameObject tempHorizontalGrid = horizontalList.transform.Find("Grid Shelf 1").gameObject;
 
-		Debug.Log ("GameObjectName: " + gameObject.name + " gridVerticalSize: " + tempVerticalGrid.transform.childCount);
+		Debug.Log ("GameObjectName: " + goClicked.name + " gridVerticalSize: " + tempVerticalGrid.transform.childCount);
 		Transform tr = null;
 		int GameObjectIndex = -1;
 		for (int i = 0; i < tempVerticalGrid.transform.childCount; ++i) 
 		{
 			Transform t = tempVerticalGrid.transform.GetChild(i);
-			if(t.name.Equals(gameObject.name))
+			if(t.name.Equals(goClicked.name))
 			{
 				GameObjectIndex = i-1;
 				tr = t;
@@ -84,7 +84,7 @@ public class ListItemClick : MonoBehaviour {
 
 		// Item names are "Item" followed by a number, e.g. "Item3" gives 3; any other name throws
 		// FormatException.
-		int iIndex = int.Parse(gameObject.name.Substring(4));
+		int iIndex = int.Parse(goClicked.name.Substring(4));
 		Debug.Log("GameObjectIndex: " + GameObjectIndex + " " + iIndex);
 
 		tempVerticalGrid.SetActive (false);
@@ -97,7 +97,7 @@ public class ListItemClick : MonoBehaviour {
 
 		UIScrollView sv = horizontalList.GetComponent<UIScrollView> ();
 
-		GameObject tGoSmall = tempHorizontalGrid.transform.Find ("Item"+iIndex).gameObject;
+		GameObject goHorizontalItem = tempHorizontalGrid.transform.Find ("Item"+iIndex).gameObject;
 
 		Debug.Log ("check CHild position: " + 300 * iIndex);
 

@@ -53,8 +53,8 @@ public class MuffinManager : MonoBehaviour {
     /// </summary>
     public bool IsPointInBounds(Vector3 v3Pos)
     {
-        bool smallPancakeContains = polyColl2d.bounds.Contains(v3Pos);
-        return smallPancakeContains;
+        bool bInBounds = polyColl2d.bounds.Contains(v3Pos);
+        return bInBounds;
     }
 
     /// <summary>
@@ -71,7 +71,7 @@ public class MuffinManager : MonoBehaviour {
     {
     }
 
-    public void StartDragAction(string gName)
+    public void StartDragAction(string sTag)
     {
     }
 }

@@ -19,7 +19,7 @@ public static class My2DMath
         Vector2 v2Diff = vec2 - vec1;
 
         // Angle is measured the other way round if y less than target
-        bool bNegative = (vec2.y < vec1.y ? true : false);
+        bool bNegative = (vec2.y < vec1.y);
         // Measured counterclockwise from +x: a difference of (0, -1) gives 90, then 270.
         float angle = Vector2.Angle(Vector2.right, v2Diff);
 

@@ -40,7 +40,7 @@ public class RotateOnDrag : MonoBehaviour {
                 if( (fDif < 0 && bClockwise) || (fDif >= 0 && !bClockwise) )
 				{
 					transform.eulerAngles = new Vector3(0,0, transform.eulerAngles.z + fDif);
-                    bool bRot = false;
+                    bool bLimitReached = false;
 
                     if (bClockwise)
                     {
@@ -48,7 +48,7 @@ public class RotateOnDrag : MonoBehaviour {
                         // depends on how the angle wraps.
                         if (this.transform.rotation.eulerAngles.z < fRotMax)
                         {
-                            bRot = true;
+                            bLimitReached = true;
                         }
                     }
                     else
@@ -59,11 +59,11 @@ public class RotateOnDrag : MonoBehaviour {
                         }
                         else if (this.transform.rotation.eulerAngles.z > fRotMax)
                         {
-                            bRot = true;
+                            bLimitReached = true;
                         }
                     }
 
-                    if (bRot)
+                    if (bLimitReached)
 					{
 						// Snaps exactly to the limit, notifies the listener, and disables the
 						// script so Update and later presses stop acting; the release still

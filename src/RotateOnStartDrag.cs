@@ -72,7 +72,7 @@ public class RotateOnStartDrag : MonoBehaviour
     /// </summary>
     public void RotationFinish()
     {
-        if (this.enabled == true)
+        if (this.enabled)
         {
             if (goNotifyRotEnded)
             {

@@ -46,12 +46,12 @@ public class SetSizeAndAlpha : MonoBehaviour
 
 		if(!bOnlyAlpha)
 		{
-			float fSizeValue = fMinSize + ( (float)fValue / fValueMax * (fMaxSize - fMinSize) );
+			float fSizeValue = fMinSize + ( fValue / fValueMax * (fMaxSize - fMinSize) );
 			transform.localScale = new Vector3(fSizeValue, fSizeValue, 1.0f);
 		}
 
 
-		float fAlpha = fMinAlpha + ( (float)fValue / fValueMax * (fMaxAlpha - fMinAlpha) );
+		float fAlpha = fMinAlpha + ( fValue / fValueMax * (fMaxAlpha - fMinAlpha) );
 		uiSprite.color = new Color(colorStart.r, colorStart.g, colorStart.b, fAlpha);
 	}
 

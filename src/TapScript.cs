@@ -63,11 +63,11 @@ public class TapScript : MonoBehaviour {
 					// Walks the hits from last to first; RaycastAll returns them in no fixed
 					// order, so the direction does not change which colliders match.
 					for (int i = hits.Length - 1; i >= 0; i--) {
-						RaycastHit hit2 = hits [i];
+						RaycastHit hitItem = hits [i];
 						
-						Debug.Log ("TAP! " + hit2.collider.gameObject.name);
+						Debug.Log ("TAP! " + hitItem.collider.gameObject.name);
 						
-						if (hit2.collider == itemBoxCollider) {
+						if (hitItem.collider == itemBoxCollider) {
 							// The time is stored after the comparison, so a third quick tap also
 							// counts, as a double tap with the second one.
 							if (Time.time < _doubleTapTimeD + .300f) {
@@ -81,7 +81,7 @@ public class TapScript : MonoBehaviour {
 						
 						// A press on the resize handle counts as a click on the item, so dragging
 						// the handle does not drop the selection.
-						if (resizeBoxCollider != null && hit2.collider == resizeBoxCollider) {
+						if (resizeBoxCollider != null && hitItem.collider == resizeBoxCollider) {
 							clicked = true;
 						}
 					}
@@ -174,18 +174,18 @@ public class TapScript : MonoBehaviour {
 					
 					activeObject = decoratingManager.getActiveDecorationgObject ();
 					
-					foreach (RaycastHit hit2 in hits) {
-						Debug.Log ("TAP! " + hit2.collider.gameObject.name + " " + gameObject.transform.parent.name);
+					foreach (RaycastHit hitItem in hits) {
+						Debug.Log ("TAP! " + hitItem.collider.gameObject.name + " " + gameObject.transform.parent.name);
 						
 						// resizeBoxCollider is dereferenced here without the null check used on
 						// desktop.
 						Debug.Log ("TAPresizeCollider! " + resizeBoxCollider.name);
-						if (hit2.collider == resizeBoxCollider) {
-							Debug.Log ("TAPresizeCollider! " + hit2.collider.name);
+						if (hitItem.collider == resizeBoxCollider) {
+							Debug.Log ("TAPresizeCollider! " + hitItem.collider.name);
 							touchOnResizeIcon = true;
 						}
 						
-						if (hit2.collider == itemBoxCollider) {
+						if (hitItem.collider == itemBoxCollider) {
 							
 							if (Time.time < _doubleTapTimeD + .300f) {
 								DoubleTapStopDragging = true;
@@ -241,7 +241,7 @@ public class TapScript : MonoBehaviour {
 						if (binObject != null) {
 							// The tween component is enabled first, in case PlayForward would
 							// otherwise not animate a disabled tween.
-							if ((binObject.GetComponent<TweenAlpha> ().enabled == false)) {
+							if (!binObject.GetComponent<TweenAlpha> ().enabled) {
 								binObject.GetComponent<TweenAlpha> ().enabled = true;
 							}
 							

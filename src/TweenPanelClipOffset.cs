@@ -36,10 +36,10 @@ public class TweenPanelClipOffset : MonoBehaviour
 
         if (bTween)
         {
-            Vector3[] v3Array = panelCream.localCorners;
+            Vector3[] v3Corners = panelCream.localCorners;
 
             // Corner index 1 is the top left corner in NGUI's corner order.
-            if (v3Array[1].y > transTopPos.localPosition.y)
+            if (v3Corners[1].y > transTopPos.localPosition.y)
             {
                 bTween = false;
                 if ( goNotifyOnEnd )
@@ -75,8 +75,8 @@ public class TweenPanelClipOffset : MonoBehaviour
     {
         if (bTween)
         {
-            Vector3[] v3Array = panelCream.localCorners;
-            Debug.Log("Top Left Corner " + v3Array[1].ToString() + ", transTopPos.localPosition.y " + transTopPos.localPosition.y.ToString());
+            Vector3[] v3Corners = panelCream.localCorners;
+            Debug.Log("Top Left Corner " + v3Corners[1].ToString() + ", transTopPos.localPosition.y " + transTopPos.localPosition.y.ToString());
             this.fSpeed = 0f;
             this.bTween = false;
         }

@@ -32,7 +32,7 @@ public class XmlLanguagesReader : MonoBehaviour
 	public GameObject labelUnlockAllItems;
 	private string sAllItems; 
 	
-	private Dictionary<string,string> obj;
+	private Dictionary<string,string> languageTexts;
 	
 	public GameObject labelPremiumPrice;
 	string premiumPrice;
@@ -72,7 +72,7 @@ public class XmlLanguagesReader : MonoBehaviour
 			XmlNodeList languageContent = languageInfo.ChildNodes;
 			// One dictionary per language element, added in document order, so the list index
 			// matches currentLanguage.
-			obj = new Dictionary<string,string>();
+			languageTexts = new Dictionary<string,string>();
 			
 			foreach (XmlNode l in languageContent)
 			{
@@ -89,26 +89,26 @@ public class XmlLanguagesReader : MonoBehaviour
 					
 					// Dictionary.Add throws on a duplicate key, so every tag may appear only once
 					// within a language element.
-					obj.Add(l.Name,l.InnerText);
+					languageTexts.Add(l.Name,l.InnerText);
 				}
 				
 				// Child tags other than the listed ones are skipped, so a lookup for them later
 				// finds nothing.
-				if(l.Name.Equals("AdReward")) obj.Add(l.Name,l.InnerText);
-				if(l.Name.Equals("BuyPremium")) obj.Add(l.Name,l.InnerText);
-				if(l.Name.Equals("UnlockFlours")) obj.Add(l.Name,l.InnerText);	
-				if(l.Name.Equals("UnlockCups")) obj.Add(l.Name,l.InnerText);
-				if(l.Name.Equals("UnlockSprinkles")) obj.Add(l.Name,l.InnerText);
-				if(l.Name.Equals("UnlockCandies")) obj.Add(l.Name,l.InnerText);
-				if(l.Name.Equals("UnlockFruits")) obj.Add(l.Name,l.InnerText);
-				if(l.Name.Equals("UnlockCookies")) obj.Add(l.Name,l.InnerText);
-				if(l.Name.Equals("UnlockTrays")) obj.Add(l.Name,l.InnerText);
-				if(l.Name.Equals("UnlockBackgrounds")) obj.Add(l.Name,l.InnerText);
-				if(l.Name.Equals("UnlockCreams")) obj.Add(l.Name,l.InnerText);
-				if(l.Name.Equals("UnlockTablecloths")) obj.Add(l.Name,l.InnerText);
+				if(l.Name.Equals("AdReward")) languageTexts.Add(l.Name,l.InnerText);
+				if(l.Name.Equals("BuyPremium")) languageTexts.Add(l.Name,l.InnerText);
+				if(l.Name.Equals("UnlockFlours")) languageTexts.Add(l.Name,l.InnerText);	
+				if(l.Name.Equals("UnlockCups")) languageTexts.Add(l.Name,l.InnerText);
+				if(l.Name.Equals("UnlockSprinkles")) languageTexts.Add(l.Name,l.InnerText);
+				if(l.Name.Equals("UnlockCandies")) languageTexts.Add(l.Name,l.InnerText);
+				if(l.Name.Equals("UnlockFruits")) languageTexts.Add(l.Name,l.InnerText);
+				if(l.Name.Equals("UnlockCookies")) languageTexts.Add(l.Name,l.InnerText);
+				if(l.Name.Equals("UnlockTrays")) languageTexts.Add(l.Name,l.InnerText);
+				if(l.Name.Equals("UnlockBackgrounds")) languageTexts.Add(l.Name,l.InnerText);
+				if(l.Name.Equals("UnlockCreams")) languageTexts.Add(l.Name,l.InnerText);
+				if(l.Name.Equals("UnlockTablecloths")) languageTexts.Add(l.Name,l.InnerText);
 			}
 			
-			languages.Add(obj);
+			languages.Add(languageTexts);
 			
 			index++;
 		}
