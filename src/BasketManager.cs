@@ -253,8 +253,8 @@ public class BasketManager : MonoBehaviour
                         hits = Physics.RaycastAll (ray);
                         // Every grid hit calls MoveScrollViewClick; repeated calls only repeat the
                         // reset.
-                        foreach (RaycastHit hit2 in hits) {
-                            if (hit2.collider == boxColliderFlourGrid || hit2.collider == boxColliderProductsGrid || hit2.collider == boxColliderFruitsGrid) {
+                        foreach (RaycastHit hitItem in hits) {
+                            if (hitItem.collider == boxColliderFlourGrid || hitItem.collider == boxColliderProductsGrid || hitItem.collider == boxColliderFruitsGrid) {
                                 MoveScrollViewClick ();
                             }
                         }
@@ -390,12 +390,12 @@ public class BasketManager : MonoBehaviour
 		default:
 			break;
 		}
-		string sName2 = string.Empty;
+		string sPrevName = string.Empty;
 		// Only one flour and one fruit may be in the basket: a new drop replaces the earlier
 		// clone, whose name is kept to re-enable its grid button below.
 		if (bFlour) {
 			if (goFlour) {
-				sName2 = goFlour.name;
+				sPrevName = goFlour.name;
 				NGUITools.DestroyImmediate (goFlour);
 			}
 			goFlour = goClone;
@@ -440,7 +440,7 @@ public class BasketManager : MonoBehaviour
 			}
 		} else if (bFruits) {
 			if (goFruits) {
-				sName2 = goFruits.name;
+				sPrevName = goFruits.name;
 				NGUITools.DestroyImmediate (goFruits);
 			}
 			goFruits = goClone;
@@ -452,19 +452,19 @@ public class BasketManager : MonoBehaviour
 			string sProduct = "Item" + iNumber.ToString();
 			Transform tranProduct = goGrid.transform.Find(sProduct);
 			// validacja czy juz cos zostalo przeciagniete i jezeli tak to gridzie z produktem jego button ma wlaczony
-			if (sName2.Length > 0) {
-				iIndex = sName2.IndexOf("(");
+			if (sPrevName.Length > 0) {
+				iIndex = sPrevName.IndexOf("(");
 				if (iIndex > -1) {
-					sName2 = sName2.Substring(0,iIndex);
+					sPrevName = sPrevName.Substring(0,iIndex);
 				}
-				Transform tranProduct2 = goGrid.transform.Find(sName2);
-				if (tranProduct2){
-                    if(tranProduct2.gameObject.GetComponent<UIButtonCustom>() != null){
+				Transform tranPrevProduct = goGrid.transform.Find(sPrevName);
+				if (tranPrevProduct){
+                    if(tranPrevProduct.gameObject.GetComponent<UIButtonCustom>() != null){
                         Debug.Log("Włączamy item UIButtonCustom");
-                        tranProduct2.gameObject.GetComponent<UIButtonCustom>().isEnabled = true;
+                        tranPrevProduct.gameObject.GetComponent<UIButtonCustom>().isEnabled = true;
                     } else {
                         Debug.Log("Włączamy item UIButton");
-				        tranProduct2.gameObject.GetComponent<UIButton>().isEnabled = true;
+				        tranPrevProduct.gameObject.GetComponent<UIButton>().isEnabled = true;
                     }
                 }
 			}

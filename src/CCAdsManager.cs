@@ -127,8 +127,7 @@ public class CCAdsManager : MonoBehaviour
 
 	public string GetJsonCrossPromo()
 	{
-		string jsonString = adsCls.CallStatic<string>("loadCrossPromo", activity, "settings");
-		return jsonString;
+		return adsCls.CallStatic<string>("loadCrossPromo", activity, "settings");
 	}
 	public void ShowCrossPromo()
 	{
@@ -181,7 +180,7 @@ public class CCAdsManager : MonoBehaviour
 
 	//facebook banner
 
-	public void ShowBannerAd(GameObject gameObject)
+	public void ShowBannerAd(GameObject goOwner)
 	{
 		// Order of choice: the Facebook unit ID, then AdMob, then the fixed unit below. Null and
 		// empty strings both count as absent.
@@ -191,7 +190,7 @@ public class CCAdsManager : MonoBehaviour
 		Debug.Log("Show FB Banner ");
 		if(adID!= null && !adID.Equals(string.Empty))
 		{
-			ShowFBBanner(adID, admobID, gameObject);
+			ShowFBBanner(adID, admobID, goOwner);
 		} 
 		else 
 		{
@@ -216,7 +215,7 @@ public class CCAdsManager : MonoBehaviour
 	}
 
 
-	private void ShowFBBanner(string adID, string admobUnitID, GameObject gameObject)
+	private void ShowFBBanner(string adID, string admobUnitID, GameObject goOwner)
 	{
 		Debug.Log("Facebook unity ID: " + adID);
 		// The previous Facebook view is disposed before it is replaced, so repeated calls do not
@@ -226,7 +225,7 @@ public class CCAdsManager : MonoBehaviour
 			adView.Dispose();
 		}
 		adView = new AdView(adID, AdSize.BANNER_HEIGHT_50);
-		adView.Register(gameObject);
+		adView.Register(goOwner);
 
 		AdSettings.AddTestDevice("YOUR_FB_TEST_DEVICE_HASH");
 

@@ -144,16 +144,16 @@ public class DecoratingDragDropItem : UIDragDropItemCustom
 				if (touch.phase == TouchPhase.Began) 
 				{
 				
-					Vector2 point1 = Input.touches [0].position;
-					Vector2 point2 = Input.touches [1].position;
-					Vector3 point3 = UICamera.currentCamera.ScreenToWorldPoint(new Vector3 (point1.x, point1.y, 0));
-					Vector3 point4 = UICamera.currentCamera.ScreenToWorldPoint (new Vector3 (point2.x, point2.y, 0));
+					Vector2 screenPos0 = Input.touches [0].position;
+					Vector2 screenPos1 = Input.touches [1].position;
+					Vector3 worldPos0 = UICamera.currentCamera.ScreenToWorldPoint(new Vector3 (screenPos0.x, screenPos0.y, 0));
+					Vector3 worldPos1 = UICamera.currentCamera.ScreenToWorldPoint (new Vector3 (screenPos1.x, screenPos1.y, 0));
 
 					if (itemCollider != null) 
 					{
 						// The gesture applies to this item only when the midpoint between both
 						// fingers lies inside itemCollider.
-						if (itemCollider.bounds.Contains (new Vector3 ((point3.x + point4.x) / 2, (point3.y + point4.y) / 2, 0))) 
+						if (itemCollider.bounds.Contains (new Vector3 ((worldPos0.x + worldPos1.x) / 2, (worldPos0.y + worldPos1.y) / 2, 0))) 
 						{
 							if (goDragDropManager) 
 							{
@@ -416,8 +416,8 @@ public class DecoratingDragDropItem : UIDragDropItemCustom
 				// outlive the shelf layout.
 				if (!gameObject.transform.parent.name.Equals ("Grid Shelf 1")) 
 				{
-					GameObject tempParent = GameObject.Find ("UI Root/Camera/Drag and Drop Root").gameObject;
-					gameObject.transform.parent = tempParent.transform;
+					GameObject goDragDropRoot = GameObject.Find ("UI Root/Camera/Drag and Drop Root");
+					gameObject.transform.parent = goDragDropRoot.transform;
 				}
 			}
 
@@ -425,9 +425,6 @@ public class DecoratingDragDropItem : UIDragDropItemCustom
 			{
 				bringToPos.BringToStartPos(-1f);
 			}
-		}
-		else
-		{
 		}
 
 		base.OnDragDropRelease(surface);

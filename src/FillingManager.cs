@@ -102,13 +102,13 @@ public class FillingManager : MonoBehaviour {
 
         foreach (UISprite spriteTarget in arrSpriteTarget)
         {
-            Transform goCake = spriteTarget.transform.Find("Cake");
-            goCake.gameObject.GetComponent<UISprite>().color = cakeColor;
+            Transform trCake = spriteTarget.transform.Find("Cake");
+            trCake.gameObject.GetComponent<UISprite>().color = cakeColor;
         }
 
         // Pour particles take the cake colour; the renderer tint uses the same colour at half
         // alpha.
-        var mainSettings = particleSys.GetComponent<ParticleSystem>().main;
+        var mainSettings = particleSys.main;
         mainSettings.startColor = new ParticleSystem.MinMaxGradient( cakeColor );
         cakeColor.a = 0.5f;
         particleSys.GetComponent<ParticleSystemRenderer>().material.SetColor("_TintColor",cakeColor);
@@ -247,10 +247,10 @@ public class FillingManager : MonoBehaviour {
                             MoveScrollViewClick();
                         }
                         else{
-                            RaycastHit[] list = Physics.RaycastAll(ray);
-                            foreach(RaycastHit hi in list)
+                            RaycastHit[] arrHits = Physics.RaycastAll(ray);
+                            foreach(RaycastHit hitItem in arrHits)
                             {
-                                if(hi.collider == goShelfBoxCollider)
+                                if(hitItem.collider == goShelfBoxCollider)
                                 {
                                     MoveScrollViewClick();
                                 }
@@ -329,10 +329,9 @@ public class FillingManager : MonoBehaviour {
             goInTargetSound.GetComponent<UIPlaySound>().Play();
             goInTargetSound.SetActive(false);
         }
-        string newSpriteName = spriteName;
-        arrSpriteTarget[iCupSlot].spriteName = newSpriteName;
+        arrSpriteTarget[iCupSlot].spriteName = spriteName;
         arrbCupsChoosen[iCupSlot] = true;
-        GameManager.Instance.SetCupSprite(iCupSlot,newSpriteName);
+        GameManager.Instance.SetCupSprite(iCupSlot,spriteName);
         handManager.StopChecking();
         HandToCupStartChecking();
         CheckState();
@@ -342,20 +341,20 @@ public class FillingManager : MonoBehaviour {
     {
         // While the bowl pours, drags do not touch the hint. Otherwise the hint restarts after a
         // drop only if no slot has been chosen yet, and stops while dragging.
-        if ( FillingState.PouringCake.Equals(fillingState) == false) { 
+        if ( !FillingState.PouringCake.Equals(fillingState)) { 
             Debug.Log("DragAndDropAction FillingManager" + bDrop);
             if (bDrop)
             {
-                bool tabFull = false;
+                bool bAnyCupChoosen = false;
                 for (int i = 0; i < arrbCupsChoosen.Length; i++)
                 {
                     if (arrbCupsChoosen[i])
                     {
-                        tabFull = true;
+                        bAnyCupChoosen = true;
                         break;
                     }
                 }
-                if (!tabFull)
+                if (!bAnyCupChoosen)
                 {
                     handManager.StartChecking();
                 }
@@ -484,8 +483,8 @@ public class FillingManager : MonoBehaviour {
             if (iFirstNotChoosen > -1)
             {
                 Vector3 fromPos = handManager.transFromPos.position;
-                Vector3 v3 = arrSpriteTarget[iFirstNotChoosen].transform.position;
-                v3.y = v3.y - 0.1f;
+                Vector3 toPos = arrSpriteTarget[iFirstNotChoosen].transform.position;
+                toPos.y = toPos.y - 0.1f;
 
                 //sprawdzanie widocznych cupek ,
                 bool bFindEnabledPos = true;
@@ -510,10 +509,10 @@ public class FillingManager : MonoBehaviour {
                 if (!bFindEnabledPos)
                 {
                     fromPos = goButtonLeft.transform.position;
-                    v3 = goButtonLeft.transform.position;
+                    toPos = goButtonLeft.transform.position;
                 }
 
-                handManager.SetFromAndTo(fromPos, v3);
+                handManager.SetFromAndTo(fromPos, toPos);
                 handManager.StartChecking();
             }
             return;
@@ -532,12 +531,12 @@ public class FillingManager : MonoBehaviour {
         
         if (iFirstNotChoosen > -1)
         {
-            Vector3 v3 = arrSpriteTarget[iFirstNotChoosen].transform.position;
-            v3.y = v3.y + 0.1f;
-            Vector3 toPos = v3;
-            toPos.x = toPos.x + 0.15f;
+            Vector3 toPos = arrSpriteTarget[iFirstNotChoosen].transform.position;
+            toPos.y = toPos.y + 0.1f;
+            Vector3 fromPos = toPos;
+            fromPos.x = fromPos.x + 0.15f;
             handManager.fCheckingTimeMax = 4.0f;
-            handManager.SetFromAndTo(toPos, v3);
+            handManager.SetFromAndTo(fromPos, toPos);
             handManager.StartChecking();
         }
         
@@ -549,20 +548,20 @@ public class FillingManager : MonoBehaviour {
     public void MoveScrollViewClick()
     {
         handManager.StopChecking();
-        int iFirstNotChoosen = -1;
+        int iFirstNotFilled = -1;
         for (int i = 0; i < arrbCupsFilled.Length; i++)
         {
             if (!arrbCupsFilled[i])
             {
-                iFirstNotChoosen = i;
+                iFirstNotFilled = i;
                 break;
             }
         }
-        if (iFirstNotChoosen > -1)
+        if (iFirstNotFilled > -1)
         {
             Vector3 fromPos = handManager.transFromPos.position;
-            Vector3 v3 = arrSpriteTarget[iFirstNotChoosen].transform.position;
-            v3.y = v3.y + 0.1f;
+            Vector3 toPos = arrSpriteTarget[iFirstNotFilled].transform.position;
+            toPos.y = toPos.y + 0.1f;
 
             //sprawdzanie widocznych cupek ,
             bool bFindEnabledPos = true;
@@ -586,11 +585,11 @@ public class FillingManager : MonoBehaviour {
             if (!bFindEnabledPos)
             {
                 fromPos = goButtonLeft.transform.position;
-                v3 = goButtonLeft.transform.position;
+                toPos = goButtonLeft.transform.position;
             }
 
             handManager.fCheckingTimeMax = 4.0f;
-            handManager.SetFromAndTo(fromPos, v3);
+            handManager.SetFromAndTo(fromPos, toPos);
             handManager.StartChecking();
         }
         
@@ -643,7 +642,7 @@ public class FillingManager : MonoBehaviour {
         // at its off-screen spot.
         goBowl.GetComponent<TweenRotation>().PlayReverse();
         goBowl.GetComponent<TweenRotation>().enabled = false;
-        goBowl.transform.position = bowlRemovePos.transform.position;
+        goBowl.transform.position = bowlRemovePos.position;
         handManager.StopChecking();
         EnableButtons(false);
         goNext.SetActive(true);
