@@ -55,7 +55,7 @@ public class BakingManager : MonoBehaviour {
 
     private bool isDropped;
 
-    private MeshRenderer gameObjectRenderer;
+    private MeshRenderer handRenderer;
 
     private EnumSteps currentStep;
     private bool stepFinished;
@@ -83,7 +83,7 @@ public class BakingManager : MonoBehaviour {
 		handTweenPosition = handObject.GetComponent<TweenPosition> ();
 		handTweenAlpha = handObject.GetComponent<TweenAlpha> ();
 		handTweenScale = handObject.GetComponent<TweenScale> ();
-		gameObjectRenderer = handObject.GetComponent<MeshRenderer>();
+		handRenderer = handObject.GetComponent<MeshRenderer>();
 
         currentStep = EnumSteps.STEP1;
         currentCake = GameManager.Instance.GetCakeType();
@@ -99,14 +99,14 @@ public class BakingManager : MonoBehaviour {
             // A null cup sprite keeps the sprite set in the scene.
             if (sCupSprite != null)
             {
-                cupObject.gameObject.GetComponent<UISprite>().spriteName = sCupSprite;
+                cupObject.GetComponent<UISprite>().spriteName = sCupSprite;
             }
             cupObject = trayInOvenObject.transform.Find("Cup" + i).gameObject;
             cakeObject = cupObject.transform.Find("Cake");
             cakeObject.gameObject.GetComponent<UISprite>().color = cakeColor;
             if (sCupSprite != null)
             {
-                cupObject.gameObject.GetComponent<UISprite>().spriteName = sCupSprite;
+                cupObject.GetComponent<UISprite>().spriteName = sCupSprite;
             }
         }
 
@@ -160,7 +160,7 @@ public class BakingManager : MonoBehaviour {
         if (tempIndicatorTween.enabled)
         {
             string sSpriteName = GameManager.Instance.GetCupSprite(0);
-            cupObject = trayInOvenObject.transform.Find("Cup" + 0).gameObject;
+            cupObject = trayInOvenObject.transform.Find("Cup0").gameObject;
             Transform cakeObject = cupObject.transform.Find("Cake");
             // Indicator position plus 85 is the gauge reading: above 40 is green, above 90 is red,
             // so green-only means 40 to 90.
@@ -194,7 +194,7 @@ public class BakingManager : MonoBehaviour {
                 {
                     currentStep = EnumSteps.STEP3;
                     // Restarts the label fade so a second burn shows it again.
-                    labelBurned.gameObject.GetComponent<TweenAlpha>().ResetToBeginning();
+                    labelBurned.GetComponent<TweenAlpha>().ResetToBeginning();
                     labelBurned.SetActive(true);
                     if (handObject.activeSelf)
                     {
@@ -362,7 +362,7 @@ public class BakingManager : MonoBehaviour {
                 labelBurned.SetActive(false);
                 Color cakeColor = GameManager.Instance.GetCakeColor();
                 string sSpriteName = GameManager.Instance.GetCupSprite(0);
-                cupObject = trayInOvenObject.transform.Find("Cup" + 0).gameObject;
+                cupObject = trayInOvenObject.transform.Find("Cup0").gameObject;
                 Transform cakeObject = cupObject.transform.Find("Cake");
 
                 if (cakeObject.gameObject.GetComponent<UISprite>().spriteName.Equals("muffin_spalony"))
@@ -414,27 +414,15 @@ public class BakingManager : MonoBehaviour {
     {
         // Yellow, green and red overlap at their edges: exactly 40 is none of them, and above 90
         // is both green and red, so callers test red to exclude it.
-        if (tempIndicatorTween.value.x + 85f < 40f)
-        {
-            return true;
-        }
-        return false;
+        return tempIndicatorTween.value.x + 85f < 40f;
     }
     private bool isIndicatorGreen()
     {
-        if (tempIndicatorTween.value.x + 85f > 40f)
-        {
-            return true;
-        }
-        return false;
+        return tempIndicatorTween.value.x + 85f > 40f;
     }
     private bool isIndicatorRed()
     {
-        if (tempIndicatorTween.value.x + 85f > 90f)
-        {
-            return true;
-        }
-        return false;
+        return tempIndicatorTween.value.x + 85f > 90f;
     }
 
     /// <summary>

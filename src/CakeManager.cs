@@ -176,8 +176,8 @@ public class CakeManager : MonoBehaviour
 
 		mixerSound = gameObject.transform.Find ("MixerSound").gameObject;
 
-		AndroidJavaClass myObject = new AndroidJavaClass ("com.unity3d.player.UnityPlayer");
-		AndroidJavaObject jo = myObject.GetStatic<AndroidJavaObject> ("currentActivity");
+		AndroidJavaClass jc = new AndroidJavaClass ("com.unity3d.player.UnityPlayer");
+		AndroidJavaObject jo = jc.GetStatic<AndroidJavaObject> ("currentActivity");
 		jo.Call("gameFlowSendAnalytics", SceneManager.GetActiveScene().name);
     }
 
@@ -549,24 +549,24 @@ public class CakeManager : MonoBehaviour
 	{
 		bool bShowHand = true;
 
-		Vector3 pos1 = Vector3.zero, pos2 = Vector3.zero;
+		Vector3 v3HandFrom = Vector3.zero, v3HandTo = Vector3.zero;
 		if (bShow)
 		{
 			GameObject goProduct = null;
 
-			pos2 = transHandTarget.position;
+			v3HandTo = transHandTarget.position;
 			if (bProductOver)
 			{
 				// For a dropped egg the hand moves from the product spot to the egg to suggest a
 				// tap.
 				if (bEggOver)
 				{
-					pos1 = transProductPos.position;
-					pos2 = v3ProductOverPos;
+					v3HandFrom = transProductPos.position;
+					v3HandTo = v3ProductOverPos;
 				}
 				else
 				{
-					pos1 = v3ProductOverPos;
+					v3HandFrom = v3ProductOverPos;
 				}
 			}
 			else
@@ -614,7 +614,7 @@ public class CakeManager : MonoBehaviour
 
 				if (bShowHand && goProduct)
 				{
-					pos1 = goProduct.transform.position;
+					v3HandFrom = goProduct.transform.position;
 				}
 			}
 
@@ -627,17 +627,17 @@ public class CakeManager : MonoBehaviour
 				// fruit hint.
 				if (bFruitsOnTheScreen && !bFruitsIn)
 				{
-					goHand.transform.position = new Vector3 (pos1.x + 0.15f, pos1.y, pos1.z);
+					goHand.transform.position = new Vector3 (v3HandFrom.x + 0.15f, v3HandFrom.y, v3HandFrom.z);
 					// The tween runs in local space, so world positions are converted relative to
 					// this object.
-					tweenPosition.from = gameObject.transform.InverseTransformPoint (new Vector3 (pos1.x + 0.15f, pos1.y, pos1.z));
-					tweenPosition.to = gameObject.transform.InverseTransformPoint (new Vector3 (pos2.x + 0.15f, pos2.y, pos2.z));
+					tweenPosition.from = gameObject.transform.InverseTransformPoint (new Vector3 (v3HandFrom.x + 0.15f, v3HandFrom.y, v3HandFrom.z));
+					tweenPosition.to = gameObject.transform.InverseTransformPoint (new Vector3 (v3HandTo.x + 0.15f, v3HandTo.y, v3HandTo.z));
 				}
 				else
 				{
-					goHand.transform.position = pos1;
-					tweenPosition.from = gameObject.transform.InverseTransformPoint (pos1);
-					tweenPosition.to = gameObject.transform.InverseTransformPoint (pos2);
+					goHand.transform.position = v3HandFrom;
+					tweenPosition.from = gameObject.transform.InverseTransformPoint (v3HandFrom);
+					tweenPosition.to = gameObject.transform.InverseTransformPoint (v3HandTo);
 				}
 				tweenPosition.ResetToBeginning ();
 				tweenPosition.enabled = true;
@@ -711,30 +711,30 @@ public class CakeManager : MonoBehaviour
 	{
 		// Type 0 keeps the sprites from the scene; otherwise the type number picks the names and
 		// array slots, e.g. type 3 gives "cake_fruit_3a" and index 2.
-		if (fruitsType != 0)
+		if (fruitsType != FruitsType.fruits_0_not_chosen)
 		{
 			//inBowl
 			UISprite[] arrSprites = goFruitsInBowl.GetComponentsInChildren<UISprite> ();
 			for (int i = 0; i < arrSprites.Length; i++)
 			{
-				string sPart1 = ((int)fruitsType).ToString ();
-				string sPart2 = arrSprites [i].gameObject.name == "FruitType1" ? "a" : "b";
-				arrSprites [i].spriteName = "cake_fruit_" + sPart1 + sPart2;
+				string sFruitNumber = ((int)fruitsType).ToString ();
+				string sVariant = arrSprites [i].gameObject.name == "FruitType1" ? "a" : "b";
+				arrSprites [i].spriteName = "cake_fruit_" + sFruitNumber + sVariant;
 			}
 
 			//on cake
-			SpriteRenderer[] arrSprites2 = goBigFruits.GetComponentsInChildren<SpriteRenderer> ();
-			for (int i = 0; i < arrSprites2.Length; i++)
+			SpriteRenderer[] arrFruitRenderers = goBigFruits.GetComponentsInChildren<SpriteRenderer> ();
+			for (int i = 0; i < arrFruitRenderers.Length; i++)
 			{
 				// Both arrays hold 13 entries, so types 1 to 13 map to indices 0 to 12.
-				int iTmp = (int)fruitsType - 1;
-				if (arrSprites2 [i].gameObject.name == "FruitType1")
+				int iFruitIndex = (int)fruitsType - 1;
+				if (arrFruitRenderers [i].gameObject.name == "FruitType1")
 				{
-					arrSprites2 [i].sprite = arrSpritesFruits1 [iTmp];
+					arrFruitRenderers [i].sprite = arrSpritesFruits1 [iFruitIndex];
 				}
 				else
 				{
-					arrSprites2 [i].sprite = arrSpritesFruits2 [iTmp];
+					arrFruitRenderers [i].sprite = arrSpritesFruits2 [iFruitIndex];
 				}
 			}
 		}

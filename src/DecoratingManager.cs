@@ -22,10 +22,6 @@ public class DecoratingManager : MonoBehaviour
         SaveCupcake = -3,
         End = -2,
         NoAction = -1,
-        /// <summary>
-        /// DragAndDropAction compares the raw int against 0 to detect this state, so it must stay
-        /// 0.
-        /// </summary>
         PouringCream = 0,
         Cream = 1,
         Topping = 2,
@@ -153,21 +149,21 @@ public class DecoratingManager : MonoBehaviour
         initToolsTable();
         goNext.SetActive(false);
         string CupSpriteName = GameManager.Instance.GetCupSprite(0);
-        cupObject = Container_Stage1.transform.Find("Cup" + 0).gameObject;
-        Transform emptyChoc = cupObject.transform.Find("Cake");
+        cupObject = Container_Stage1.transform.Find("Cup0").gameObject;
+        Transform transCake = cupObject.transform.Find("Cake");
         // The cup selection screen always holds exactly four children, named Cup0 to Cup3, and
         // each has a "Cake" child. Update and goToDecoratingState assume the same names.
         for (int i = 0; i < 4; i++)
         {
             CupSpriteName = GameManager.Instance.GetCupSprite(i);
             cupObject = Container_Stage1.transform.Find("Cup" + i).gameObject;
-            emptyChoc = cupObject.transform.Find("Cake");
-            emptyChoc.gameObject.GetComponent<UISprite>().spriteName = Enum.GetName(typeof(CakesEnum), currentCake);
+            transCake = cupObject.transform.Find("Cake");
+            transCake.gameObject.GetComponent<UISprite>().spriteName = Enum.GetName(typeof(CakesEnum), currentCake);
 
             if (CupSpriteName != null)
             {
 
-                cupObject.gameObject.GetComponent<UISprite>().spriteName = CupSpriteName;
+                cupObject.GetComponent<UISprite>().spriteName = CupSpriteName;
             }
         }
         generatedItems = GameObject.Find("GeneratedItems").gameObject;
@@ -207,8 +203,7 @@ public class DecoratingManager : MonoBehaviour
         }
         else if (DecoratingState.ChooseCupcake.Equals(decoratingState))
         {
-            float curTime = Time.time;
-            float fTimeDiff = curTime - fNoActionStartTime;
+            float fTimeDiff = Time.time - fNoActionStartTime;
             // After 3 idle seconds every cup and cake tween is enabled as a hint. Once the timer
             // is reset, they are rewound and stopped. Only Cup0 is checked, on the assumption that
             // all four cups are enabled and disabled together.
@@ -465,7 +460,7 @@ public class DecoratingManager : MonoBehaviour
                 muffinManager.gameObject.GetComponent<UISprite>().spriteName = Enum.GetName(typeof(CakesEnum), currentCake);
                 if (CupSpriteName != null)
                 {
-                    loadTexture(cupObject.gameObject.GetComponent<UITexture>(), "Cups/" + CupSpriteName, 220, 220);
+                    loadTexture(cupObject.GetComponent<UITexture>(), "Cups/" + CupSpriteName, 220, 220);
                 }
                 // Re-enables the colliders that SaveCupcake turned off, so returning from the
                 // final stage makes placed items draggable again.
@@ -508,8 +503,8 @@ public class DecoratingManager : MonoBehaviour
                 foreach (Transform child in generatedItems.transform)
                 {
                     child.GetComponent<BoxCollider>().enabled = false;
-                    child.transform.Find("Frame").gameObject.SetActive(false);
-                    child.transform.Find("ButtonResize").gameObject.SetActive(false);
+                    child.Find("Frame").gameObject.SetActive(false);
+                    child.Find("ButtonResize").gameObject.SetActive(false);
                 }
                 ShowHideToolbars(-1);
                 transCreamTool.gameObject.SetActive(false);
@@ -604,78 +599,78 @@ public class DecoratingManager : MonoBehaviour
     /// </summary>
     public void PlaceObjectOnMuffin(Vector3 v3Pos, string sObjectName)
     {
-        var tempname = sObjectName.Substring(4, 2);
-        string testname = tempname.Substring(0, 1);
-        if (testname == "0")
+        var sNumber = sObjectName.Substring(4, 2);
+        string sFirstDigit = sNumber.Substring(0, 1);
+        if (sFirstDigit == "0")
         {
-            tempname = tempname.Substring(1);
+            sNumber = sNumber.Substring(1);
         }
         UnityEngine.Debug.Log("Button On Click PlaceObjectOnMuffin " + sObjectName);
 
         var number = 0;
-        Int32.TryParse(tempname, out number);
+        Int32.TryParse(sNumber, out number);
         if (number > 0)
             ButtonClicked(number, false, null);
-        GameObject prefabName = null;
+        GameObject goPrefab = null;
 
         String prefabSpriteName = String.Empty;
         switch (decoratingState)
         {
             case DecoratingState.Topping:
-                prefabName = goPrefab1Topping;
+                goPrefab = goPrefab1Topping;
                 // This renames the prefab asset reference itself, so the clone inherits the name.
                 // itemsCounter keeps the names unique.
-                prefabName.name = "ClonedTopping" + itemsCounter++;
+                goPrefab.name = "ClonedTopping" + itemsCounter++;
                 prefabSpriteName = sObjectName.Substring(0, sObjectName.Length - 7);
                 break;
             case DecoratingState.Candy:
-                prefabName = goPrefab2Candy;
-                prefabName.name = "ClonedCandy" + itemsCounter++;
+                goPrefab = goPrefab2Candy;
+                goPrefab.name = "ClonedCandy" + itemsCounter++;
                 prefabSpriteName = sObjectName.Substring(0, sObjectName.Length - 7);
                 break;
             case DecoratingState.Cookie:
-                prefabName = goPrefab3Cookie;
-                prefabName.name = "ClonedCookie" + itemsCounter++;
+                goPrefab = goPrefab3Cookie;
+                goPrefab.name = "ClonedCookie" + itemsCounter++;
                 prefabSpriteName = sObjectName.Substring(0, sObjectName.Length - 7);
                 break;
             case DecoratingState.Fruit:
-                prefabName = goPrefab4Fruit;
-                prefabName.name = "ClonedFruit" + itemsCounter++;
+                goPrefab = goPrefab4Fruit;
+                goPrefab.name = "ClonedFruit" + itemsCounter++;
                 prefabSpriteName = sObjectName.Substring(0, sObjectName.Length - 7);
                 break;
             case DecoratingState.Candle:
-                prefabName = goPrefab5Candle;
-                prefabName.name = "ClonedCandle" + itemsCounter++;
+                goPrefab = goPrefab5Candle;
+                goPrefab.name = "ClonedCandle" + itemsCounter++;
                 prefabSpriteName = sObjectName.Substring(0, sObjectName.Length - 7);
                 break;
         }
         // Names that still contain "Item" after stripping, the numbered cream, plate and
         // tablecloth buttons, never create a placed object.
-        if (prefabName && !prefabSpriteName.Contains("Item"))
+        if (goPrefab && !prefabSpriteName.Contains("Item"))
         {
-            var Item1Clone = NGUITools.AddChild(transform.Find("GeneratedItems").gameObject, prefabName);
-            Item1Clone.transform.position = v3Pos;
-            Item1Clone.GetComponent<UISprite>().spriteName = prefabSpriteName;
-            Item1Clone.GetComponent<UISprite>().MakePixelPerfect();
-            Item1Clone.GetComponent<UISprite>().width = prefabName.GetComponent<UISprite>().width;
-            Item1Clone.GetComponent<UISprite>().height = prefabName.GetComponent<UISprite>().height;
+            var goItemClone = NGUITools.AddChild(transform.Find("GeneratedItems").gameObject, goPrefab);
+            goItemClone.transform.position = v3Pos;
+            goItemClone.GetComponent<UISprite>().spriteName = prefabSpriteName;
+            goItemClone.GetComponent<UISprite>().MakePixelPerfect();
+            goItemClone.GetComponent<UISprite>().width = goPrefab.GetComponent<UISprite>().width;
+            goItemClone.GetComponent<UISprite>().height = goPrefab.GetComponent<UISprite>().height;
 
             if (muffinManager != null)
             {
                 // A drop outside the muffin sends the new item back to its start position.
                 if (!muffinManager.IsPointInCollider(v3Pos))
                 {
-                    Item1Clone.GetComponent<BringToPos>().BringToStartPos();
+                    goItemClone.GetComponent<BringToPos>().BringToStartPos();
                 }
             }
-            DecoratingDragDropItem dragAndDropItem = Item1Clone.GetComponent<DecoratingDragDropItem>();
+            DecoratingDragDropItem dragAndDropItem = goItemClone.GetComponent<DecoratingDragDropItem>();
             if (dragAndDropItem)
             {
                 dragAndDropItem.goDragDropManager = goMuffinManager;
                 dragAndDropItem.muffinManager = muffinManager;
             }
-            GameObject frameObject = Item1Clone.transform.Find("Frame").gameObject;
-            GameObject buttonResizeObject = Item1Clone.transform.Find("ButtonResize").gameObject;
+            GameObject frameObject = goItemClone.transform.Find("Frame").gameObject;
+            GameObject buttonResizeObject = goItemClone.transform.Find("ButtonResize").gameObject;
             // A newly placed item starts selected, with its frame and resize handle shown, and the
             // bin fades in.
             frameObject.SetActive(true);
@@ -755,8 +750,8 @@ public class DecoratingManager : MonoBehaviour
             if (child.GetComponent<DecoratingDragDropItem>().enabled)
             {
                 child.GetComponent<DecoratingDragDropItem>().enabled = false;
-                child.transform.Find("Frame").gameObject.SetActive(false);
-                child.transform.Find("ButtonResize").gameObject.SetActive(false);
+                child.Find("Frame").gameObject.SetActive(false);
+                child.Find("ButtonResize").gameObject.SetActive(false);
                 break;
             }
         }
@@ -764,8 +759,8 @@ public class DecoratingManager : MonoBehaviour
 
     public void DragAndDropAction(bool bDrop)
     {
-        // 0 is PouringCream: a drop pauses the pour.
-        if (0 == (int)decoratingState)
+        // A drop pauses the pour.
+        if (DecoratingState.PouringCream.Equals(decoratingState))
             tweenPanelClipOffset.Pause();
         else if (DecoratingState.Cream.Equals(decoratingState) || DecoratingState.PouringCream.Equals(decoratingState))
         {
@@ -849,11 +844,11 @@ public class DecoratingManager : MonoBehaviour
 
         handManager.StopChecking();
 
-        var tempDecoratingState = (int)decoratingState;
-        if (tempDecoratingState > 0)
+        var iToolbar = (int)decoratingState;
+        if (iToolbar > 0)
         {
-            tempDecoratingState -= 1;
-            ShowHideToolbars(tempDecoratingState);
+            iToolbar -= 1;
+            ShowHideToolbars(iToolbar);
         }
         else
         {
@@ -958,10 +953,7 @@ public class DecoratingManager : MonoBehaviour
             default:
                 break;
         }
-        if (bPouringCream)
-            EnableDisableCreamTool(true);
-        else
-            EnableDisableCreamTool(false);
+        EnableDisableCreamTool(bPouringCream);
     }
     /// <summary>
     /// Acts only on a change of visibility. Enabling rewinds the pour, re-arms dragging and marks

@@ -35,9 +35,9 @@ public class ScreenCapture : MonoBehaviour
     private byte[] bytes;
     private byte[] bytesGalleryThumb;
 
-    private GameObject btn1;
-    private GameObject btn2;
-    private GameObject btn3;
+    private GameObject btnSaveToGallery;
+    private GameObject btnSaveJPG;
+    private GameObject btnShare;
 
     private string hitName;
 
@@ -65,9 +65,9 @@ public class ScreenCapture : MonoBehaviour
 
         OVcamera = GameObject.FindGameObjectWithTag("OverviewCamera");
 
-        btn1 = Container_Stage3.transform.Find("BtnSaveToGallery").gameObject;
-        btn2 = Container_Stage3.transform.Find("BtnSaveJPG").gameObject;
-        btn3 = Container_Stage3.transform.Find("BtnShare").gameObject;
+        btnSaveToGallery = Container_Stage3.transform.Find("BtnSaveToGallery").gameObject;
+        btnSaveJPG = Container_Stage3.transform.Find("BtnSaveJPG").gameObject;
+        btnShare = Container_Stage3.transform.Find("BtnShare").gameObject;
 
         texScreenshotObject = GameObject.Find("TexScreenshot");
     }
@@ -85,7 +85,7 @@ public class ScreenCapture : MonoBehaviour
         if(SystemInfo.deviceType == DeviceType.Desktop) {
             
         }
-        else if (SystemInfo.deviceType == DeviceType.Handheld && FBShareDialog.activeSelf == false && Input.touchCount > 0)  {
+        else if (SystemInfo.deviceType == DeviceType.Handheld && !FBShareDialog.activeSelf && Input.touchCount > 0)  {
             Ray ray = UICamera.mainCamera.ScreenPointToRay (Input.GetTouch(0).position);
             if (Physics.Raycast (ray, out hit)
                 && hit.transform != null
@@ -101,30 +101,15 @@ public class ScreenCapture : MonoBehaviour
     private string fileName(int width, int height)
     {
         if(this.gameObject.name.Equals("BtnShareToPublicGallery"))
-            return string.Format("screen_{0}x{1}_{2}.png", new object[]
-            {
-                width,
-                height,
-                DateTime.Now.ToString("yyyy-MM-dd_HH-mm-ss")
-            });
+            return string.Format("screen_{0}x{1}_{2}.png", width, height, DateTime.Now.ToString("yyyy-MM-dd_HH-mm-ss"));
 
         if(saveAsJPG)
         {
-            return string.Format("screen_{0}x{1}_{2}.jpg", new object[]
-            {
-                width,
-                height,
-                DateTime.Now.ToString("yyyy-MM-dd_HH-mm-ss")
-            });
+            return string.Format("screen_{0}x{1}_{2}.jpg", width, height, DateTime.Now.ToString("yyyy-MM-dd_HH-mm-ss"));
         }
         else
         {
-            return string.Format("screen_{0}x{1}_{2}.png", new object[]
-            {
-                width,
-                height,
-                DateTime.Now.ToString("yyyy-MM-dd_HH-mm-ss")
-            });
+            return string.Format("screen_{0}x{1}_{2}.png", width, height, DateTime.Now.ToString("yyyy-MM-dd_HH-mm-ss"));
         }
     }
 
@@ -176,7 +161,7 @@ public class ScreenCapture : MonoBehaviour
 
         dialogsManager.SendMessage("hideDialogs");
 
-        if (this.gameObject.name.Equals("BtnShareToPublicGallery") == false) {
+        if (!this.gameObject.name.Equals("BtnShareToPublicGallery")) {
             showScreenshot ();
         }
         yield return new WaitForSeconds(0.5f);
